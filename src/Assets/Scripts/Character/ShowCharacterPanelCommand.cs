@@ -1,0 +1,16 @@
+using UnityEngine;
+using strange.extensions.command.impl;
+
+public class ShowCharacterPanelCommand : EventCommand {
+	
+	
+	public override void Execute ()
+	{
+        GameObject panel = Common.ui.navigationPush(UIManager.SKIN_CHARACTER_PANEL);
+        Common.avatar.hideShowAvatar();
+        Common.plugin.StopTom();
+        
+        Common.action.giveMainAvatarLive(false);
+		
+	}
+}

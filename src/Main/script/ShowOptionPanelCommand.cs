@@ -1,0 +1,15 @@
+using UnityEngine;
+using strange.extensions.command.api;
+using strange.extensions.command.impl;
+using strange.extensions.signal.impl;
+
+public class ShowOptionPanelCommand : EventCommand 
+{
+	public override void Execute()
+	{
+		GameObject panel = Common.ui.navigationPush("UI/Setup/SetMainPanel");
+		Common.avatar.hideShowAvatar();
+		Common.plugin.StopTom();
+		Common.action.giveMainAvatarLive(false);
+	}
+}

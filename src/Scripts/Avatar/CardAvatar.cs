@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CardAvatar : MonoBehaviour {
+	
+	public GameObject AvatarGO;
+	public Camera CardAvatarCamera;
+	
+	void Start (){
+	
+	}
+}

@@ -1,0 +1,3 @@
+public class Notify {
+    public object data;
+}

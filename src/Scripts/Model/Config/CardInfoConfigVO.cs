@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CardInfoConfigVO : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

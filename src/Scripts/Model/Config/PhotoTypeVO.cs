@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PhotoTypeVO {
+    public string name;
+    public string desc;
+    public void Parse(string[] str)
+    {
+        name = str[0];
+        desc = str[1];
+    }
+}
