@@ -47,7 +47,7 @@ public class MoePhotoToolActionListView : MonoBehaviour {
 	}
 
 	void getAc () {
-		Object obj = Common.asset.Load<GameObject>(_curPhotoConfigVO.bundle, "action_"+_curPhotoConfigVO.url, "action", true);
+		Object obj = Common.asset.Load<GameObject>(_curPhotoConfigVO.bundle, "action_"+_curPhotoConfigVO.url, "action", true) as Object;
 		GameObject go = obj as GameObject;
 		ac = go.animation.clip;
 		parseActionList();
@@ -96,7 +96,7 @@ public class MoePhotoToolActionListView : MonoBehaviour {
 		reset();
 		_curPhotoConfigVO = Common.config.PhotoConfig["action"][vo.action.Split('&')[0]];
 		checkBoxView.text = _curPhotoConfigVO.name;
-		Object obj = Common.asset.Load<GameObject>(_curPhotoConfigVO.bundle, "action_"+_curPhotoConfigVO.url, "action", true);
+		Object obj = Common.asset.Load<GameObject>(_curPhotoConfigVO.bundle, "action_"+_curPhotoConfigVO.url, "action", true) as Object;
 		GameObject go = obj as GameObject;
 		ac = go.animation.clip;
 		parseActionList();

@@ -16,7 +16,7 @@ public class AvatarChoiceMediator : strange.extensions.mediation.impl.EventMedia
     public void UpdateListener(bool toAdd){
         view.dispatcher.UpdateListener(toAdd,AvatarChoiceView.ADD_FRIEND,OnAddFriend);
         view.dispatcher.UpdateListener(toAdd,AvatarChoiceView.INIT,OnInit);
-        friendModel.dispatcher.UpdateListener(toAdd,FriendModel.GET_FRIEND_LIST_SUCC,OnGetFriendListSucc);
+        friendModel.dispatcher.UpdateListener(toAdd,NetworkEvent.GET_FRIEND_LIST_SUCC,OnGetFriendListSucc);
     }
     void OnGetFriendListSucc(IEvent evt){
         view.ShowSelfAndFriend(friendModel.friendList,userModel.curUserInfo,skinModel.curSkinInfoVO);

@@ -130,3 +130,47 @@ public class SkinListVO
         nick = data["nick"].ToString ();
     }
 }
+
+/// <summary>
+/// 用户信息数据结构
+/// </summary>
+public class UserInfoVO
+{
+    public string id = string.Empty;
+    public string nickname = string.Empty;
+    public string password = string.Empty;
+    public string qq = string.Empty;
+    public string phone = string.Empty;
+    public string deviceid = string.Empty;
+    public string email = string.Empty;
+
+    public UserInfoVO(){}
+
+    /// <summary>
+    /// 解析用户数据
+    /// </summary>
+    public void parse(JsonData data)
+    {
+        id = data["id"].ToString();
+        nickname = data["nickname"].ToString();
+        password = data["password"].ToString();
+        qq = data["qq"].ToString();
+        phone = data["phone"].ToString();
+        deviceid = data["deviceid"].ToString();
+        email = data["email"].ToString();
+    }
+
+    /// <summary>
+    /// 通过userInfo.txt的一行来解析: id,nickname,password,qq,phone,deviceid,email
+    /// </summary>
+    public void parseByConfig(string[] str)
+    {
+        id = str[0];
+        nickname = str[1];
+        password = str[2];
+        qq = str[3];
+        phone = str[4];
+        deviceid = str[5];
+        email = str[6];
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 提示框确认回调
+/// </summary>
+public interface IAlertView
+{
+	void getAlertSucc();
+}

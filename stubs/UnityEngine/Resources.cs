@@ -1,0 +1,173 @@
+// Stand-in for the Unity engine (UnityEngine): Resources and AssetBundle. Prefabs are engine content:
+// a path listed in the prefab manifest (Assets/Resources/prefabs.txt: a line each, the path, then the
+// root's component types) builds a blank placeholder with those components; every other asset is
+// missing art and comes as a blank placeholder of the asked type. Android's bridge is absent here.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		static Dictionary<string, string[]> manifest;
+
+		// the project folder holding path, found from the working folder or the program's folder upwards
+		public static string ProjectFile(string path)
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+					if (File.Exists(Path.Combine(d.FullName, path)) || Directory.Exists(Path.Combine(d.FullName, path)))
+						return Path.Combine(d.FullName, path);
+			return null;
+		}
+
+		static Dictionary<string, string[]> Manifest()
+		{
+			if (manifest != null) return manifest;
+			manifest = new Dictionary<string, string[]>();
+			string file = Environment.GetEnvironmentVariable("UNITY_PREFAB_MANIFEST") ?? ProjectFile("src/Assets/Resources/prefabs.txt");
+			if (file != null)
+				foreach (string line in File.ReadAllLines(file))
+				{
+					string[] parts = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+					if (parts.Length > 0 && !parts[0].StartsWith("#")) manifest[parts[0]] = parts[1..];
+				}
+			return manifest;
+		}
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+		public static Object Load(string path, Type type)
+		{
+			if (loaded.TryGetValue(path + ":" + type.Name, out Object o)) return o;
+			if (Manifest().TryGetValue(path, out string[] types))
+			{
+				bool asset = GameObject.buildingAsset;
+				GameObject.buildingAsset = true;
+				o = Build(path.Substring(path.LastIndexOf('/') + 1), FindTypes(types));
+				GameObject.buildingAsset = asset;
+			}
+			else o = Missing(path.Substring(path.LastIndexOf('/') + 1), type);
+			loaded[path + ":" + type.Name] = o;
+			return o;
+		}
+		public static void UnloadUnusedAssets() { }
+
+		internal static Object Missing(string name, Type type)
+		{
+			if (type == typeof(Object) || type == typeof(GameObject))
+			{
+				bool asset = GameObject.buildingAsset;
+				GameObject.buildingAsset = true;
+				GameObject go = new GameObject(name) { placeholder = true };
+				GameObject.buildingAsset = asset;
+				return go;
+			}
+			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = name };
+			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
+			{
+				Object o = (Object)Activator.CreateInstance(type, true);
+				o.name = name;
+				return o;
+			}
+			return null;
+		}
+
+		public static Type[] FindTypes(string[] names)
+		{
+			List<Type> types = new List<Type>();
+			foreach (string n in names)
+			{
+				Type found = null;
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+					if ((found = a.GetType(n)) != null) break;
+				if (found == null) throw new InvalidOperationException("no component type " + n);
+				types.Add(found);
+			}
+			return types.ToArray();
+		}
+
+		// a blank placeholder: the components, and each null public field of GameObject or component
+		// type filled with a child named after the field, carrying that component
+		// (only the fields named in onlyFields, where given)
+		public static GameObject Build(string name, Type[] components, string[] onlyFields = null)
+		{
+			GameObject go = new GameObject(name) { placeholder = true };
+			foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
+			foreach (Component c in go.components.ToArray()) Fill(c, 0, onlyFields);
+			return go;
+		}
+		// a scene root: built whole, then woken as a loaded scene is
+		public static GameObject BuildScene(string name, Type[] components, string[] onlyFields)
+		{
+			GameObject.buildingAsset = true;
+			GameObject go = Build(name, components, onlyFields);
+			GameObject.buildingAsset = false;
+			return go.Clone(null);
+		}
+		static void Fill(Component c, int depth, string[] onlyFields = null)
+		{
+			if (depth > 3 || c is Transform || c.GetType().Assembly == typeof(GameObject).Assembly) return;
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if (f.GetValue(c) != null || (onlyFields != null && Array.IndexOf(onlyFields, f.Name) < 0)) continue;
+				bool isGo = f.FieldType == typeof(GameObject);
+				if (!isGo && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract)) continue;
+				GameObject child = new GameObject(f.Name) { placeholder = true };
+				child.transform.parent = c.transform;
+				if (isGo) { f.SetValue(c, child); continue; }
+				Component added = child.AddComponent(f.FieldType);
+				f.SetValue(c, added);
+				if (!(f.FieldType == c.GetType())) Fill(added, depth + 1);
+			}
+		}
+	}
+
+	// a downloaded bundle file: blank, so every asset asked of it is missing art
+	public class AssetBundle : Object
+	{
+		public static AssetBundle CreateFromFile(string path)
+		{
+			return File.Exists(path) ? new AssetBundle { name = Path.GetFileNameWithoutExtension(path) } : null;
+		}
+		public bool Contains(string name) { return true; }
+		public Object Load(string name) { return Load(name, typeof(Object)); }
+		public Object Load(string name, Type type) { return Resources.Load(this.name + "/" + name, type); }
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+
+	public struct jvalue { public int i; public IntPtr l; }
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public T GetStatic<T>(string fieldName) { throw new PlatformNotSupportedException("Android"); }
+		public void Call(string methodName, params object[] args) { throw new PlatformNotSupportedException("Android"); }
+		public T Call<T>(string methodName, params object[] args) { throw new PlatformNotSupportedException("Android"); }
+		public void Dispose() { }
+	}
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+	public static class AndroidJNIHelper
+	{
+		public static jvalue[] CreateJNIArgArray(object[] args) { throw new PlatformNotSupportedException("Android"); }
+	}
+	public static class AndroidJNI
+	{
+		static Exception Absent() { return new PlatformNotSupportedException("Android"); }
+		public static IntPtr FindClass(string name) { throw Absent(); }
+		public static IntPtr GetMethodID(IntPtr clazz, string name, string sig) { throw Absent(); }
+		public static IntPtr GetStaticMethodID(IntPtr clazz, string name, string sig) { throw Absent(); }
+		public static IntPtr NewObject(IntPtr clazz, IntPtr methodID, jvalue[] args) { throw Absent(); }
+		public static IntPtr NewGlobalRef(IntPtr obj) { throw Absent(); }
+		public static IntPtr NewStringUTF(string s) { throw Absent(); }
+		public static void DeleteLocalRef(IntPtr obj) { throw Absent(); }
+		public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args) { throw Absent(); }
+		public static string CallStaticStringMethod(IntPtr clazz, IntPtr methodID, jvalue[] args) { throw Absent(); }
+	}
+}
