@@ -20,7 +20,7 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return o != null; }
-		public override bool Equals(object o) { return o is Object other ? this == other : o == null && this == null; }
+		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
@@ -146,6 +146,13 @@ namespace UnityEngine
 			if (placeholder && !destroyed && type.Assembly == typeof(GameObject).Assembly && !type.IsAbstract
 				&& typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
 			return null;
+		}
+		public bool TryGetComponent<T>(out T component)
+		{
+			component = default(T);
+			foreach (Component c in components)
+				if (c is T t && !c.destroyed) { component = t; return true; }
+			return false;
 		}
 		public Component GetComponent(string type)
 		{

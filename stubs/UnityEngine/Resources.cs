@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Resources and AssetBundle. Prefabs are engine content:
 // a path listed in the prefab manifest (Assets/Resources/prefabs.txt: a line each, the path, then the
-// root's component types) builds a blank placeholder with those components; every other asset is
-// missing art and comes as a blank placeholder of the asked type. Android's bridge is absent here.
+// root's component types, then field=Type,Type for a GameObject field whose child carries components)
+// builds a blank placeholder with those components; every other asset is missing art and comes as a
+// blank placeholder of the asked type. Android's bridge is absent here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,7 +48,9 @@ namespace UnityEngine
 			{
 				bool asset = GameObject.buildingAsset;
 				GameObject.buildingAsset = true;
-				o = Build(path.Substring(path.LastIndexOf('/') + 1), FindTypes(types));
+				List<string> roots = new List<string>(), fields = new List<string>();
+				foreach (string t in types) (t.Contains("=") ? fields : roots).Add(t);
+				o = Build(path.Substring(path.LastIndexOf('/') + 1), FindTypes(roots.ToArray()), null, fields.ToArray());
 				GameObject.buildingAsset = asset;
 			}
 			else o = Missing(path.Substring(path.LastIndexOf('/') + 1), type);
@@ -93,12 +96,15 @@ namespace UnityEngine
 
 		// a blank placeholder: the components, and each null public field of GameObject or component
 		// type filled with a child named after the field, carrying that component
-		// (only the fields named in onlyFields, where given)
-		public static GameObject Build(string name, Type[] components, string[] onlyFields = null)
+		// (only the fields named in onlyFields, where given; fieldTypes: field=Type,Type for GameObject fields)
+		public static GameObject Build(string name, Type[] components, string[] onlyFields = null, string[] fieldTypes = null)
 		{
 			GameObject go = new GameObject(name) { placeholder = true };
 			foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
-			foreach (Component c in go.components.ToArray()) Fill(c, 0, onlyFields);
+			Dictionary<string, Type[]> carried = new Dictionary<string, Type[]>();
+			foreach (string spec in fieldTypes ?? new string[0])
+				carried[spec.Split('=')[0]] = FindTypes(spec.Split('=')[1].Split(','));
+			foreach (Component c in go.components.ToArray()) Fill(c, 0, onlyFields, carried);
 			return go;
 		}
 		// a scene root: built whole, then woken as a loaded scene is
@@ -109,7 +115,7 @@ namespace UnityEngine
 			GameObject.buildingAsset = false;
 			return go.Clone(null);
 		}
-		static void Fill(Component c, int depth, string[] onlyFields = null)
+		static void Fill(Component c, int depth, string[] onlyFields = null, Dictionary<string, Type[]> carried = null)
 		{
 			if (depth > 3 || c is Transform || c.GetType().Assembly == typeof(GameObject).Assembly) return;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
@@ -119,7 +125,13 @@ namespace UnityEngine
 				if (!isGo && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract)) continue;
 				GameObject child = new GameObject(f.Name) { placeholder = true };
 				child.transform.parent = c.transform;
-				if (isGo) { f.SetValue(c, child); continue; }
+				if (isGo)
+				{
+					f.SetValue(c, child);
+					if (carried != null && carried.TryGetValue(f.Name, out Type[] types))
+						foreach (Type t in types) Fill(child.AddComponent(t), depth + 1);
+					continue;
+				}
 				Component added = child.AddComponent(f.FieldType);
 				f.SetValue(c, added);
 				if (!(f.FieldType == c.GetType())) Fill(added, depth + 1);

@@ -376,7 +376,7 @@ public class PluginManager : MonoBehaviour
 
 	public void ShowAlertMsg (string message, string confirm = "我知道了", float time = 0)
 	{
-		Debug.Log ("----------unity---ShowAlertMsg--------------");
+		Debug.Log ("----------unity---ShowAlertMsg--------------" + message);
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
 
 			_ShowAlertMsg (string.Empty, message, confirm, time.ToString ());

@@ -1,0 +1,142 @@
+// Stand-in for the Unity player (the host program): loads a scene root by name, runs frames, and
+// takes commands on standard input: click, type, send, frames, screen, quit.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Player
+{
+	static readonly BlockingCollection<string> input = new BlockingCollection<string>();
+
+	public static int Main(string[] args)
+	{
+		Console.OutputEncoding = Encoding.UTF8;
+		if (args.Length != 1) { Console.Error.WriteLine("usage: Player <scene root>"); return 2; }
+		Load(args[0]);
+		new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null) input.Add(line);
+			input.CompleteAdding();
+		}) { IsBackground = true }.Start();
+
+		Lifecycle.RunFrame();
+		while (true)
+		{
+			if (input.TryTake(out string command, 10))
+			{
+				if (!Run(command)) return 0;
+			}
+			else if (input.IsCompleted) return 0;
+			Lifecycle.RunFrame();
+		}
+	}
+
+	// builds the scene root as scenes.txt describes it and wakes it
+	public static GameObject Load(string root)
+	{
+		Type game = typeof(Common); // the app's own assembly, where the scene's component types are
+		string file = Path.Combine(System.AppContext.BaseDirectory, "scenes.txt");
+		foreach (string line in File.ReadAllLines(file))
+		{
+			if (line.StartsWith("#")) continue;
+			string[] halves = line.Split('|');
+			string[] names = halves[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (names.Length == 0 || names[0] != root) continue;
+			string[] fields = halves[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			GameObject go = Resources.BuildScene(root, Resources.FindTypes(names[1..]), fields);
+			Transform ui = go.transform.Find("uiLayer");
+			if (ui != null && ui.GetComponent<UIRoot>() == null) ui.gameObject.AddComponent<UIRoot>();
+			return go;
+		}
+		throw new ArgumentException("no scene root " + root);
+	}
+
+	// one command; false when the player should stop
+	public static bool Run(string command)
+	{
+		string[] parts = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0) return true;
+		try
+		{
+			switch (parts[0])
+			{
+				case "quit": return false;
+				case "frames":
+					for (int i = int.Parse(parts[1]); i > 0; i--) { Lifecycle.RunFrame(); Thread.Sleep(10); }
+					break;
+				case "click":
+					Target(parts[1]).SendMessage("OnClick");
+					break;
+				case "type":
+					UIInput field = Target(parts[1]).GetComponent<UIInput>();
+					field.value = parts.Length > 2 ? parts[2] : string.Empty;
+					field.Submit();
+					break;
+				case "send":
+					string[] send = parts[2].Split(new[] { ' ' }, 2);
+					GameObject receiver = GameObject.Find(parts[1]) ?? Target(parts[1]);
+					receiver.SendMessage(send[0], send.Length > 1 ? send[1] : null);
+					break;
+				case "screen":
+					Console.Write(Screen());
+					break;
+				default:
+					Console.WriteLine("unknown command: " + parts[0]);
+					break;
+			}
+		}
+		catch (Exception e) { Console.WriteLine("ERROR " + command + ": " + e.Message); }
+		return true;
+	}
+
+	// the active object whose path ends with the given path
+	public static GameObject Target(string path)
+	{
+		foreach (UnityEngine.Transform t in UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>())
+			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t)).EndsWith("/" + path)) return t.gameObject;
+		throw new ArgumentException("nothing active at " + path);
+	}
+
+	static string PathOf(UnityEngine.Transform t)
+	{
+		return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
+	}
+
+	// the active panels under the UI roots, with their labels, inputs, toggles and buttons
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (UIRoot root in UnityEngine.Object.FindObjectsOfType<UIRoot>())
+			foreach (UnityEngine.Transform panel in root.transform)
+			{
+				if (!panel.gameObject.activeInHierarchy) continue;
+				sb.AppendLine("panel " + panel.gameObject.name);
+				Describe(panel, panel.gameObject.name, sb);
+			}
+		return sb.ToString();
+	}
+
+	static void Describe(UnityEngine.Transform parent, string path, StringBuilder sb)
+	{
+		foreach (UnityEngine.Transform t in parent)
+		{
+			GameObject go = t.gameObject;
+			if (!go.activeInHierarchy) continue;
+			string p = path + "/" + go.name;
+			go.TryGetComponent(out UIInput field);
+			go.TryGetComponent(out UILabel label);
+			go.TryGetComponent(out UIToggle toggle);
+			if (field != null) sb.AppendLine("  input " + p + ": " + field.value);
+			else if (label != null) sb.AppendLine("  label " + p + ": " + label.text);
+			if (toggle != null) sb.AppendLine("  toggle " + p + ": " + (toggle.value ? "on" : "off"));
+			else if (go.TryGetComponent(out UIEventListener _) || go.TryGetComponent(out UIButton _))
+				sb.AppendLine("  button " + p);
+			Describe(t, p, sb);
+		}
+	}
+}
