@@ -34,6 +34,6 @@ public class AppMain : ContextView {
 	// Use this for initialization
 	void Start()
 	{
-		context = new AppContext(this);
+		context = new MainContext(this);
 	}
 }

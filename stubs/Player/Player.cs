@@ -40,7 +40,7 @@ public static class Player
 	public static GameObject Load(string root)
 	{
 		Type game = typeof(Common); // the app's own assembly, where the scene's component types are
-		string file = Path.Combine(System.AppContext.BaseDirectory, "scenes.txt");
+		string file = Path.Combine(AppContext.BaseDirectory, "scenes.txt");
 		foreach (string line in File.ReadAllLines(file))
 		{
 			if (line.StartsWith("#")) continue;

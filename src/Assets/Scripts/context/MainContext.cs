@@ -5,9 +5,9 @@ using strange.extensions.context.impl;
 /// <summary>
 /// 应用上下文: 事件 -> 命令, 视图 -> 中介
 /// </summary>
-public class AppContext : MVCSContext
+public class MainContext : MVCSContext
 {
-	public AppContext(MonoBehaviour view) : base(view)
+	public MainContext(MonoBehaviour view) : base(view)
 	{
 	}
 

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+// Runs the app as the README's start command does: the server stand-in, then the player with a
+// scene root, commands on its standard input; each in scratch folders of its own.
+public sealed class App : IDisposable
+{
+	public readonly string folder = Path.Combine(Path.GetTempPath(), "moe-test-" + Guid.NewGuid().ToString("N"));
+	public readonly int port;
+	readonly Process server;
+
+	public App()
+	{
+		Directory.CreateDirectory(folder);
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server = Start("Server", port.ToString(), new Dictionary<string, string> { ["SERVER_DATA"] = ServerData });
+		for (int i = 0; i < 100; i++)
+		{
+			try { using (new TcpClient("127.0.0.1", port)) return; }
+			catch (SocketException) { Thread.Sleep(100); }
+		}
+		throw new InvalidOperationException("the server stand-in did not start");
+	}
+
+	public string ServerData { get { return Path.Combine(folder, "server"); } }
+	public string DataPath { get { return Path.Combine(folder, "data"); } }
+
+	// the player's whole output for these commands (it quits after the last one)
+	public string Run(string root, params string[] commands)
+	{
+		Process player = Start("Player", root, new Dictionary<string, string>
+		{
+			["UNITY_DATA_PATH"] = DataPath,
+			["UNITY_PERSISTENT_DATA_PATH"] = Path.Combine(folder, "persistent"),
+			["UNITY_TEMPORARY_CACHE_PATH"] = Path.Combine(folder, "cache"),
+			["http_proxy"] = "http://127.0.0.1:" + port,
+		}, true);
+		foreach (string c in commands) player.StandardInput.WriteLine(c);
+		player.StandardInput.WriteLine("quit");
+		string output = player.StandardOutput.ReadToEnd();
+		if (!player.WaitForExit(60000)) player.Kill();
+		return output;
+	}
+
+	static Process Start(string program, string arg, Dictionary<string, string> env, bool input = false)
+	{
+		string root = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(root, "Game.csproj"))) root = Path.GetDirectoryName(root);
+		ProcessStartInfo info = new ProcessStartInfo("dotnet")
+		{
+			RedirectStandardOutput = true,
+			RedirectStandardInput = input,
+			UseShellExecute = false,
+			WorkingDirectory = root,
+		};
+		info.ArgumentList.Add(Path.Combine(root, "stubs", program, "bin", "Debug", "net10.0", program + ".dll"));
+		info.ArgumentList.Add(arg);
+		foreach (KeyValuePair<string, string> kv in env) info.Environment[kv.Key] = kv.Value;
+		info.Environment["no_proxy"] = string.Empty;
+		Process p = Process.Start(info);
+		if (!input) p.BeginOutputReadLine();
+		return p;
+	}
+
+	public void Dispose()
+	{
+		try { server.Kill(); server.WaitForExit(5000); } catch (InvalidOperationException) { }
+		try { Directory.Delete(folder, true); } catch (IOException) { }
+	}
+}
