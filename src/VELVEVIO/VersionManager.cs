@@ -325,7 +325,7 @@ public class VersionManager : MonoBehaviour
 					yield return www;
 					if (www.isDone && www.error == null)
 					{
-						using (FileStream fs = new FileStream(versionFolderPath + "/bundle/" + version.Key + ".assetbundle", FileMode.CreateNew))
+						using (FileStream fs = new FileStream(versionFolderPath + "/bundle/" + version.Key + ".assetbundle", FileMode.Create))
 						{
 							fs.Write(www.bytes, 0, www.bytes.Length);
 						}
@@ -442,7 +442,7 @@ public class VersionManager : MonoBehaviour
 	void updateConfigComplete(WWW www)
 	{
 		string[] names = curDownloadCaller.downloadWWW.url.Split("/"[0]);
-		using (FileStream fs = new FileStream(versionFolderPath + "/config/" + names[names.Length-1], FileMode.CreateNew))
+		using (FileStream fs = new FileStream(versionFolderPath + "/config/" + names[names.Length-1], FileMode.Create))
 		{
 			fs.Write(www.bytes, 0, www.bytes.Length);
 		}
@@ -648,7 +648,7 @@ public class VersionManager : MonoBehaviour
 		string[] names = curDownloadCaller.downloadWWW.url.Split("/"[0]);
 
 		Debug.Log(names[names.Length-1] + "字节：" + www.bytes.Length.ToString());
-		using (FileStream fs= new FileStream(versionFolderPath+ "/bundle/" + names[names.Length-1], FileMode.CreateNew))
+		using (FileStream fs= new FileStream(versionFolderPath+ "/bundle/" + names[names.Length-1], FileMode.Create))
 		{
 			fs.Write(www.bytes, 0, www.bytes.Length);
 		}

@@ -227,7 +227,17 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
-		public AnimationClip clip;
+		AnimationClip _clip;
+		// a placeholder model's animation is a blank clip named after the model
+		public AnimationClip clip
+		{
+			get
+			{
+				if (_clip == null && gameObject != null && gameObject.placeholder) _clip = new AnimationClip { name = gameObject.name };
+				return _clip;
+			}
+			set { _clip = value; }
+		}
 		public bool isPlaying;
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 		public void AddClip(AnimationClip clip, string newName)

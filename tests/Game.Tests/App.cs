@@ -14,9 +14,15 @@ public sealed class App : IDisposable
 	public readonly int port;
 	readonly Process server;
 
-	public App()
+	// data: the server stand-in's data file to start with
+	public App(string data = null)
 	{
 		Directory.CreateDirectory(folder);
+		if (data != null)
+		{
+			Directory.CreateDirectory(ServerData);
+			File.WriteAllText(Path.Combine(ServerData, "data.json"), data);
+		}
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		port = ((IPEndPoint)probe.LocalEndpoint).Port;
