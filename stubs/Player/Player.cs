@@ -11,10 +11,29 @@ using UnityEngine;
 public static class Player
 {
 	static readonly BlockingCollection<string> input = new BlockingCollection<string>();
+	static readonly Recorder output = new Recorder(Console.Out);
+
+	// what the program has printed, kept for "wait"
+	class Recorder : TextWriter
+	{
+		readonly TextWriter inner;
+		readonly StringBuilder seen = new StringBuilder();
+		public Recorder(TextWriter inner) { this.inner = inner; }
+		public override Encoding Encoding { get { return inner.Encoding; } }
+		public override void Write(char value) { lock (seen) { seen.Append(value); inner.Write(value); } }
+		public override void Write(string value) { lock (seen) { seen.Append(value); inner.Write(value); } }
+		public override void Flush() { inner.Flush(); }
+		public int Find(string text, int from)
+		{
+			lock (seen) { int at = seen.ToString().IndexOf(text, from, StringComparison.Ordinal); return at < 0 ? -1 : at + text.Length; }
+		}
+	}
+	static int waited;
 
 	public static int Main(string[] args)
 	{
 		Console.OutputEncoding = Encoding.UTF8;
+		Console.SetOut(output);
 		if (args.Length != 1) { Console.Error.WriteLine("usage: Player <scene root>"); return 2; }
 		Load(args[0]);
 		new Thread(() =>
@@ -68,6 +87,14 @@ public static class Player
 				case "quit": return false;
 				case "frames":
 					for (int i = int.Parse(parts[1]); i > 0; i--) { Lifecycle.RunFrame(); Thread.Sleep(10); }
+					break;
+				case "wait":
+					// frames until the text is printed (after what an earlier wait found), 20 seconds at most
+					string text = command.Trim().Substring(5);
+					for (int i = 0; i < 2000 && output.Find(text, waited) < 0; i++) { Lifecycle.RunFrame(); Thread.Sleep(10); }
+					int found = output.Find(text, waited);
+					if (found < 0) Console.WriteLine("ERROR waited in vain for " + text);
+					else waited = found;
 					break;
 				case "click":
 					Target(parts[1]).SendMessage("OnClick");

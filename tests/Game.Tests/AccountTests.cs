@@ -5,7 +5,7 @@ using Xunit;
 public class AccountTests
 {
 	static readonly string[] register = { "frames 3", "click LoginPanel/btn3", "frames 3", "type PhoneRegPanel/phone me@example.com",
-		"type PhoneRegPanel/pwd 123", "type PhoneRegPanel/pwd2 123", "click PhoneRegPanel/sub_btn", "frames 40", "screen" };
+		"type PhoneRegPanel/pwd 123", "type PhoneRegPanel/pwd2 123", "click PhoneRegPanel/sub_btn", "wait OnRegUserInfoSucc", "frames 5", "screen" };
 
 	[Fact]
 	public void RegisteringWritesUserInfoAndOpensTheVersionPanel()
@@ -28,7 +28,7 @@ public class AccountTests
 			File.Delete(Path.Combine(app.DataPath, "userInfo.txt"));
 			string output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "frames 3", "type PhoneRegPanel/phone me@example.com",
 				"type PhoneRegPanel/pwd 123", "type PhoneRegPanel/pwd2 124", "click PhoneRegPanel/sub_btn", "frames 5",
-				"type PhoneRegPanel/pwd2 123", "click PhoneRegPanel/sub_btn", "frames 40", "screen");
+				"type PhoneRegPanel/pwd2 123", "click PhoneRegPanel/sub_btn", "wait OnRegUserInfoSucc", "frames 5", "screen");
 			Assert.Contains("ShowAlertMsg--------------您输入的密码有误", output);
 			Assert.Equal(1, Count(output, "Caller:user/regUserInfo"));
 			Assert.Contains("ShowAlertMsg--------------邮箱已经存在了！", output);
@@ -45,7 +45,7 @@ public class AccountTests
 			File.Delete(Path.Combine(app.DataPath, "userInfo.txt"));
 			string output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "frames 3", "click PhoneRegPanel/login_btn", "frames 3",
 				"click PhoneLoginPanel/sub_btn", "type PhoneLoginPanel/phone me@example.com", "type PhoneLoginPanel/pwd 999",
-				"click PhoneLoginPanel/sub_btn", "frames 30", "type PhoneLoginPanel/pwd 123", "click PhoneLoginPanel/sub_btn", "frames 30", "screen");
+				"click PhoneLoginPanel/sub_btn", "wait OnEmailLoginSucc:", "type PhoneLoginPanel/pwd 123", "click PhoneLoginPanel/sub_btn", "wait OnEmailLoginSucc:", "frames 5", "screen");
 			Assert.Contains("ShowAlertMsg--------------手机号或者邮箱不能为空", output);
 			Assert.Equal(2, Count(output, "Caller:init/EmailLogin"));
 			Assert.Contains("ShowAlertMsg--------------账号或密码错误！", output);
@@ -61,7 +61,7 @@ public class AccountTests
 		{
 			Directory.CreateDirectory(app.DataPath);
 			File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,n,pw,,13800000000,d,\n");
-			string output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "frames 30", "screen");
+			string output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnPhoneLoginSucc:", "frames 5", "screen");
 			Assert.Contains("Caller:init/PhoneLogin", output);
 			Assert.Contains("panel VersionPanel", output);
 		}
@@ -72,11 +72,11 @@ public class AccountTests
 	{
 		using (App app = new App())
 		{
-			string output = app.Run("AppMain", "frames 3", "click LoginPanel/btn1", "frames 30", "screen");
+			string output = app.Run("AppMain", "frames 3", "click LoginPanel/btn1", "wait OnQQRegSucc:", "frames 5", "screen");
 			Assert.Contains("Caller:init/regQQUserInfo", output);
 			Assert.Contains("panel VersionPanel", output);
 			Assert.Equal("1,QQ1,,0123456789ABCDEF0123456789ABCDEF,,IMEI:000000000000001,", File.ReadAllText(Path.Combine(app.DataPath, "qqInfo.txt")).Trim());
-			output = app.Run("AppMain", "frames 3", "click LoginPanel/btn1", "frames 30");
+			output = app.Run("AppMain", "frames 3", "click LoginPanel/btn1", "wait OnQQRegSucc:");
 			Assert.Contains("\"id\":\"1\"", output);
 		}
 	}
@@ -85,9 +85,9 @@ public class AccountTests
 	public void ANewerServerVersionOffersTheUpdate()
 	{
 		using (App app = new App("{\"config\":{\"isNeedVerify\":\"0\",\"present\":\"on\",\"version\":1}}"))
-			Assert.DoesNotContain("OpenURL", app.Run("AppMain", "frames 20"));
+			Assert.DoesNotContain("OpenURL", app.Run("AppMain", "wait OnSetConfigSucc:", "frames 5"));
 		using (App app = new App("{\"config\":{\"isNeedVerify\":\"0\",\"present\":\"on\",\"version\":2}}"))
-			Assert.Contains("OpenURL http://www.appsite.example/appstore/nio.php", app.Run("AppMain", "frames 20"));
+			Assert.Contains("OpenURL http://www.appsite.example/appstore/nio.php", app.Run("AppMain", "wait OnSetConfigSucc:", "frames 5"));
 	}
 
 	static int Count(string text, string part)

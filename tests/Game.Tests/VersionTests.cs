@@ -13,7 +13,7 @@ public class VersionTests
 	{
 		Directory.CreateDirectory(app.DataPath);
 		File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,n,pw,,,d,me@example.com\n");
-		return app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "frames 250", "screen");
+		return app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "frames 5", "screen");
 	}
 
 	[Fact]
