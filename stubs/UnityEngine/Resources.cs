@@ -123,6 +123,8 @@ namespace UnityEngine
 				if (f.GetValue(c) != null || (onlyFields != null && Array.IndexOf(onlyFields, f.Name) < 0)) continue;
 				bool isGo = f.FieldType == typeof(GameObject);
 				if (!isGo && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract)) continue;
+				// a view is a panel of its own, set into such a field at run time: no prefab holds one
+				if (typeof(strange.extensions.mediation.impl.View).IsAssignableFrom(f.FieldType)) continue;
 				GameObject child = new GameObject(f.Name) { placeholder = true };
 				child.transform.parent = c.transform;
 				if (isGo)

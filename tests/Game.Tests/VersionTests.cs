@@ -27,7 +27,7 @@ public class VersionTests
 			Assert.StartsWith("blank asset bundle skin_1 version 1\nblank blank blank blank blank blank blank blank blank blank blank blank blank blank blank blank \n", File.ReadAllText(Path.Combine(version, "bundle", "skin_1.assetbundle")));
 			Assert.StartsWith("blank asset bundle animation_0 version 1\n", File.ReadAllText(Path.Combine(version, "bundle", "animation_0.assetbundle")));
 			Assert.Contains("panel MainPanel", output);
-			Assert.Matches("\"main\": [1-9]", File.ReadAllText(Path.Combine(app.ServerData, "data.json")));
+			Assert.Contains("\"main\": 1", File.ReadAllText(Path.Combine(app.ServerData, "data.json")));
 		}
 	}
 
