@@ -71,6 +71,7 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> updating = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		public static int frameCount;
 
@@ -194,7 +195,14 @@ namespace UnityEngine
 			Resume(false);
 			Resume(true);
 			coroutines.RemoveAll(c => c.done);
+			foreach (KeyValuePair<Object, float> d in toDestroy.ToArray())
+				if (d.Value <= Time.time)
+				{
+					toDestroy.Remove(d);
+					Object.DestroyImmediate(d.Key);
+				}
 		}
+		internal static void DestroyLater(Object obj, float at) { toDestroy.Add(new KeyValuePair<Object, float>(obj, at)); }
 		static void Resume(bool endOfFrame)
 		{
 			foreach (Coroutine c in coroutines.ToArray())

@@ -24,15 +24,19 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
+		// as in the engine, the object goes at the end of the frame (or t seconds later)
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t)
+		{
+			if (obj != null) Lifecycle.DestroyLater(obj, Time.time + t);
+		}
+		public static void DestroyImmediate(Object obj)
 		{
 			if (obj == null) return;
 			if (obj is GameObject go) go.DestroyNow();
 			else if (obj is Component c) c.DestroyComponent();
 			else obj.destroyed = true;
 		}
-		public static void DestroyImmediate(Object obj) { Destroy(obj); }
 
 		public static Object Instantiate(Object original)
 		{

@@ -32,6 +32,21 @@ public class VersionTests
 	}
 
 	[Fact]
+	public void AUserWithASkinPassesThePinchCheckToTheMainPanel()
+	{
+		string skin = "{\"id\":\"9\",\"userid\":\"5\",\"current\":\"1\",\"nick\":\"me\",\"sex\":\"nv\",\"toufa_nan\":\"1001\",\"toufa_nv\":\"1002\","
+			+ "\"tou\":\"1002\",\"meimao\":\"1002\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1002\",\"yanjing\":\"1002\",\"zui\":\"1002\",\"toufa_color\":\"1002\","
+			+ "\"shenti_color\":\"1002\",\"yanjing_color\":\"1002\",\"toushi\":\"null\",\"glass\":\"null\",\"huzi\":\"null\",\"maozi\":\"null\",\"bizi\":\"1002\",\"version\":\"1\"}";
+		using (App app = new App(user.Replace("}]}", "}],\"skins\":[" + skin + "]}")))
+		{
+			string output = Login(app);
+			Assert.Contains("pinchsuppotTrue", output);
+			Assert.Contains("panel MainPanel", output);
+			Assert.DoesNotContain("ERROR", output);
+		}
+	}
+
+	[Fact]
 	public void TheNextStartReplacesWhatTheCdnChanged()
 	{
 		using (App app = new App(user))
