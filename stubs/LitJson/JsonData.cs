@@ -58,11 +58,6 @@ namespace LitJson
 			}
 		}
 
-		public bool IsObject { get { return value is Dictionary<string, JsonData>; } }
-		public bool IsArray { get { return value is List<JsonData>; } }
-		public bool IsString { get { return value is string; } }
-		public bool IsInt { get { return value is int; } }
-
 		public JsonData this[string key]
 		{
 			get
@@ -89,7 +84,6 @@ namespace LitJson
 				throw new InvalidOperationException("Instance of JsonData is not a collection");
 			}
 		}
-		public ICollection<string> Keys { get { return keys; } }
 
 		public override string ToString()
 		{
@@ -105,13 +99,5 @@ namespace LitJson
 			return t;
 		}
 		public static explicit operator int(JsonData data) { return As<int>(data, "an int"); }
-		public static explicit operator long(JsonData data)
-		{
-			if (data != null && data.value is int i) return i;
-			return As<long>(data, "a long");
-		}
-		public static explicit operator double(JsonData data) { return As<double>(data, "a double"); }
-		public static explicit operator bool(JsonData data) { return As<bool>(data, "a boolean"); }
-		public static explicit operator string(JsonData data) { return data == null ? null : As<string>(data, "a string"); }
 	}
 }

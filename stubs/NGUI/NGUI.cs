@@ -39,7 +39,6 @@ public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
 	public VoidDelegate onClick;
-	public VoidDelegate onDoubleClick;
 	public static UIEventListener Get(GameObject go)
 	{
 		UIEventListener listener = go.GetComponent<UIEventListener>();
@@ -82,20 +81,15 @@ public abstract class UIRect : MonoBehaviour
 {
 	public class AnchorPoint
 	{
-		public Transform target;
-		public float relative;
 		public int absolute;
 	}
-	public AnchorPoint leftAnchor = new AnchorPoint();
-	public AnchorPoint rightAnchor = new AnchorPoint();
-	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint();
 	public float alpha = 1;
 }
 
 public class UIWidget : UIRect
 {
-	public Color color = Color.white;
+	public Color color = new Color(1, 1, 1);
 	public int depth;
 	public int width = 100;
 	public int height = 100;
@@ -144,7 +138,6 @@ public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
 	public int group;
-	public bool startsActive;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool mIsActive;
 	public bool value { get { return mIsActive; } set { Set(value); } }
@@ -217,7 +210,7 @@ public class UIScrollView : MonoBehaviour
 	public void ResetPosition() { }
 	public void UpdatePosition() { }
 }
-public class UIDragScrollView : MonoBehaviour { public UIScrollView scrollView; }
+public class UIDragScrollView : MonoBehaviour { }
 
 public class UITable : MonoBehaviour
 {
@@ -225,7 +218,6 @@ public class UITable : MonoBehaviour
 	public void Reposition() { repositionNow = false; }
 	void Update() { if (repositionNow) Reposition(); }
 }
-public class UIGrid : UITable { }
 
 public abstract class UITweener : MonoBehaviour
 {

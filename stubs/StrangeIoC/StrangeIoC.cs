@@ -16,9 +16,7 @@ using strange.extensions.mediation.impl;
 [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
 public class Inject : Attribute
 {
-	public object name;
 	public Inject() { }
-	public Inject(object name) { this.name = name; }
 }
 
 namespace strange.extensions.dispatcher.api
@@ -44,10 +42,6 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
 
 	public interface IEventDispatcher : IDispatcher
 	{
-		void AddListener(object evt, EventCallback callback);
-		void AddListener(object evt, EmptyCallback callback);
-		void RemoveListener(object evt, EventCallback callback);
-		void RemoveListener(object evt, EmptyCallback callback);
 		void UpdateListener(bool toAdd, object evt, EventCallback callback);
 		void UpdateListener(bool toAdd, object evt, EmptyCallback callback);
 	}
@@ -90,13 +84,8 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 		{
 			if (listeners.TryGetValue(evt, out List<Delegate> list)) list.Remove(callback);
 		}
-		public void AddListener(object evt, EventCallback callback) { Add(evt, callback); }
-		public void AddListener(object evt, EmptyCallback callback) { Add(evt, callback); }
-		public void RemoveListener(object evt, EventCallback callback) { Remove(evt, callback); }
-		public void RemoveListener(object evt, EmptyCallback callback) { Remove(evt, callback); }
 		public void UpdateListener(bool toAdd, object evt, EventCallback callback) { if (toAdd) Add(evt, callback); else Remove(evt, callback); }
 		public void UpdateListener(bool toAdd, object evt, EmptyCallback callback) { if (toAdd) Add(evt, callback); else Remove(evt, callback); }
-		public bool HasListener(object evt) { return listeners.TryGetValue(evt, out List<Delegate> list) && list.Count > 0; }
 	}
 }
 
@@ -105,7 +94,6 @@ namespace strange.extensions.injector.api
 	public interface IInjectionBinding
 	{
 		IInjectionBinding To<T>();
-		IInjectionBinding ToValue(object value);
 		IInjectionBinding ToSingleton();
 	}
 
@@ -113,10 +101,7 @@ namespace strange.extensions.injector.api
 	{
 		IInjectionBinding Bind<T>();
 		IInjectionBinding Bind(Type type);
-		void Unbind<T>();
-		T GetInstance<T>();
 		object GetInstance(Type type);
-		object Inject(object target);
 	}
 }
 
@@ -133,7 +118,6 @@ namespace strange.extensions.injector.impl
 		internal object value;
 		internal bool singleton;
 		public IInjectionBinding To<T>() { concrete = typeof(T); return this; }
-		public IInjectionBinding ToValue(object value) { this.value = value; return this; }
 		public IInjectionBinding ToSingleton() { singleton = true; return this; }
 	}
 
@@ -148,8 +132,6 @@ namespace strange.extensions.injector.impl
 			bindings[type] = b;
 			return b;
 		}
-		public void Unbind<T>() { bindings.Remove(typeof(T)); }
-		public T GetInstance<T>() { return (T)GetInstance(typeof(T)); }
 		public object GetInstance(Type type)
 		{
 			if (!bindings.TryGetValue(type, out InjectionBinding b))
@@ -159,9 +141,8 @@ namespace strange.extensions.injector.impl
 			if (b.singleton) b.value = instance;
 			return Inject(instance);
 		}
-		public object Inject(object target) { return Inject(target, null); }
 		// every [Inject] property of the target and its base types; extra answers a type first (a mediator's view)
-		public object Inject(object target, object extra)
+		public object Inject(object target, object extra = null)
 		{
 			for (Type t = target.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (PropertyInfo p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

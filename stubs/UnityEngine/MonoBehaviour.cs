@@ -22,31 +22,12 @@ namespace UnityEngine
 				if (gameObject != null && gameObject.activeInHierarchy) Lifecycle.Toggle(this, value);
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
 		internal void ResetLifecycle() { awoken = started = onEnabled = false; }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Lifecycle.Start(this, routine); }
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine((IEnumerator)Lifecycle.Find(GetType(), methodName).Invoke(this, null));
-		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { Lifecycle.Stop(this, routine); }
-		public void StopAllCoroutines() { Lifecycle.Stop(this, null); }
-		public void Invoke(string methodName, float time)
-		{
-			StartCoroutine(Delayed(methodName, time));
-		}
-		IEnumerator Delayed(string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Lifecycle.Find(GetType(), methodName).Invoke(this, null);
-		}
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -63,7 +44,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { until = Time.time + seconds; }
 	}
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	// The frame loop: lifecycle calls by reflection, as the engine calls them by name.
 	public static class Lifecycle

@@ -79,8 +79,6 @@ namespace UnityEngine
 		// that the code asks of it
 		internal bool placeholder;
 		private bool _active = true;
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -89,10 +87,6 @@ namespace UnityEngine
 			isAsset = buildingAsset;
 			AddComponent<Transform>();
 			if (!isAsset) roots.Add(this);
-		}
-		public GameObject(string name, params Type[] types) : this(name)
-		{
-			foreach (Type t in types) AddComponent(t);
 		}
 
 		internal static List<GameObject> Roots() { return new List<GameObject>(roots); }
@@ -107,8 +101,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetOrAdd<Renderer>(); } }
 		public Animation animation { get { return GetOrAdd<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// the placeholder answers what the code asks of a model: a renderer, an animation
 		T GetOrAdd<T>() where T : Component { return GetComponent<T>() ?? AddComponent<T>(); }
@@ -157,11 +149,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (c is T t && !c.destroyed) { component = t; return true; }
 			return false;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
 		}
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive)
@@ -271,7 +258,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(name);
 			copy._active = _active;
-			copy.tag = tag;
 			copy.placeholder = placeholder;
 			map[this] = copy;
 			Transform t = copy.transform;
@@ -316,12 +302,9 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public Camera camera { get { return gameObject.camera; } }
-		public Collider collider { get { return gameObject.collider; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -359,9 +342,6 @@ namespace UnityEngine
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
 		public Vector3 eulerAngles;
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-		public Quaternion rotation;
-		public Quaternion localRotation;
 
 		public Vector3 position
 		{
@@ -385,9 +365,6 @@ namespace UnityEngine
 			bool now = gameObject.activeInHierarchy;
 			if (was != now) gameObject.HierarchyActiveChanged(now);
 		}
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 		public Transform Find(string path)
 		{
@@ -409,12 +386,8 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 		public void Translate(Vector3 v) { localPosition = localPosition + v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 v) { eulerAngles = eulerAngles + v; }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle); }
+		public void Rotate(float x, float y, float z) { eulerAngles = eulerAngles + new Vector3(x, y, z); }
 
 		internal override Component CloneFor(GameObject owner) { throw new InvalidOperationException(); }
 	}

@@ -70,7 +70,7 @@ namespace UnityEngine
 				return go;
 			}
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = name };
-			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (type == typeof(Material)) return new Material { name = name };
 			if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
 			{
 				Object o = (Object)Activator.CreateInstance(type, true);

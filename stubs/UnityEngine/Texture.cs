@@ -34,7 +34,7 @@ namespace UnityEngine
 		}
 		public Color GetPixel(int x, int y)
 		{
-			return x < 0 || y < 0 || x >= width || y >= height ? Color.clear : pixels[y * width + x];
+			return x < 0 || y < 0 || x >= width || y >= height ? new Color(0, 0, 0, 0) : pixels[y * width + x];
 		}
 		public void SetPixel(int x, int y, Color color)
 		{
@@ -44,9 +44,8 @@ namespace UnityEngine
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			for (int y = 0; y < (int)source.height; y++)
-				for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.clear);
+				for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, new Color(0, 0, 0, 0));
 		}
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
 		public void Apply() { }
 
 		public byte[] EncodeToPNG()

@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		static readonly object gate = new object();
 		public static void Log(object message) { lock (gate) Console.WriteLine(message); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { lock (gate) Console.WriteLine("ERROR " + message); }
 		public static void LogException(Exception e) { LogError(e); }
 	}
@@ -99,7 +98,6 @@ namespace UnityEngine
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) : this(x, y, 0) { }
-		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
@@ -116,20 +114,13 @@ namespace UnityEngine
 		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
-	public struct Quaternion
-	{
-		public float x, y, z, w;
-		public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
-	}
+	public struct Quaternion { public float x, y, z, w; }
 
 	public struct Color
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
-		public static Color white { get { return new Color(1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 
@@ -138,10 +129,6 @@ namespace UnityEngine
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
 	}
 
 	public struct Bounds
@@ -149,11 +136,10 @@ namespace UnityEngine
 		public Vector3 center, extents;
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-		public Vector3 size { get { return extents * 2; } }
 	}
 
-	public struct Ray { public Vector3 origin, direction; }
-	public struct RaycastHit { public Transform transform; public Vector3 point; }
+	public struct Ray { public Vector3 origin; }
+	public struct RaycastHit { public Transform transform; }
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
@@ -163,13 +149,9 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool castShadows;
-		public bool receiveShadows;
-		public Material material = new Material((Shader)null);
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+		public Material material = new Material();
 		public Bounds bounds { get { return new Bounds { center = transform.position, extents = transform.localScale * 0.5f }; } }
 	}
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
 	public class Collider : Component
@@ -181,28 +163,21 @@ namespace UnityEngine
 
 	public class TextMesh : Component { public string text; }
 
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 	public class Material : Object
 	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
-		public Shader shader;
-		public Color color = Color.white;
+		public Color color = new Color(1, 1, 1);
 		public Texture mainTexture;
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+		public Material() { }
+		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
 		public void SetColor(string name, Color value) { props[name] = value; }
 		public void SetTexture(string name, Texture value) { props[name] = value; }
-		public Texture GetTexture(string name) { return props.TryGetValue(name, out object v) ? v as Texture : null; }
 	}
 
 	public class Camera : Behaviour
 	{
 		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 		public RenderTexture targetTexture;
-		public float orthographicSize = 1;
-		public float fieldOfView = 60;
-		public float depth;
-		public Color backgroundColor;
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
 		// the stand-in draws nothing: rendering leaves the target blank
@@ -247,9 +222,7 @@ namespace UnityEngine
 		}
 		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
-		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name) { isPlaying = this[name] != null; return isPlaying; }
-		public void Stop() { isPlaying = false; }
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 	}
 
@@ -261,6 +234,5 @@ namespace UnityEngine
 		public float volume = 1, minDistance = 1, maxDistance = 500;
 		public AudioRolloffMode rolloffMode;
 		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
 	}
 }
