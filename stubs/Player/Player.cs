@@ -106,8 +106,7 @@ public static class Player
 					break;
 				case "send":
 					string[] send = parts[2].Split(new[] { ' ' }, 2);
-					GameObject receiver = GameObject.Find(parts[1]) ?? Target(parts[1]);
-					receiver.SendMessage(send[0], send.Length > 1 ? send[1] : null);
+					Target(parts[1]).SendMessage(send[0], send.Length > 1 ? send[1] : null);
 					break;
 				case "screen":
 					Console.Write(Screen());

@@ -41,17 +41,8 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (original is GameObject go) return go.Clone(null);
-			if (original is Component c) return c.gameObject.Clone(null).GetComponent(c.GetType());
-			Object copy = (Object)original.MemberwiseClone();
-			return copy;
+			return (Object)original.MemberwiseClone();
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			if (o is GameObject go) go.transform.position = position;
-			return o;
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
 		public static Object FindObjectOfType(Type type)
 		{
@@ -90,6 +81,15 @@ namespace UnityEngine
 		}
 
 		internal static List<GameObject> Roots() { return new List<GameObject>(roots); }
+
+		// builds with the asset flag as given, then puts the flag back
+		internal static T Building<T>(bool asset, Func<T> build)
+		{
+			bool was = buildingAsset;
+			buildingAsset = asset;
+			try { return build(); }
+			finally { buildingAsset = was; }
+		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
 		public GameObject gameObject { get { return this; } }
@@ -199,21 +199,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static GameObject Find(string path)
-		{
-			foreach (GameObject go in roots)
-			{
-				if (!go.activeInHierarchy) continue;
-				if (go.name == path) return go;
-				if (path.StartsWith(go.name + "/"))
-				{
-					Transform t = go.transform.Find(path.Substring(go.name.Length + 1));
-					if (t != null) return t.gameObject;
-				}
-			}
-			return null;
-		}
-
 		internal void DestroyNow()
 		{
 			if (destroyed) return;
@@ -237,10 +222,7 @@ namespace UnityEngine
 		internal GameObject Clone(Transform parent)
 		{
 			Dictionary<object, object> map = new Dictionary<object, object>();
-			bool asset = buildingAsset;
-			buildingAsset = true;
-			GameObject copy = CloneTree(map);
-			buildingAsset = asset;
+			GameObject copy = Building(true, () => CloneTree(map));
 			foreach (object o in map.Values)
 				if (o is Component c) Remap(c, map);
 			copy.SetAsset(false);
@@ -375,10 +357,7 @@ namespace UnityEngine
 				foreach (Transform c in t.children) if (c.gameObject.name == part) { found = c; break; }
 				if (found == null && t.gameObject.placeholder)
 				{
-					bool asset = GameObject.buildingAsset;
-					GameObject.buildingAsset = t.gameObject.isAsset;
-					found = new GameObject(part) { placeholder = true }.transform;
-					GameObject.buildingAsset = asset;
+					found = GameObject.Building(t.gameObject.isAsset, () => new GameObject(part) { placeholder = true }).transform;
 					found.parent = t;
 				}
 				if (found == null) return null;
@@ -388,8 +367,6 @@ namespace UnityEngine
 		}
 		public void Translate(Vector3 v) { localPosition = localPosition + v; }
 		public void Rotate(float x, float y, float z) { eulerAngles = eulerAngles + new Vector3(x, y, z); }
-
-		internal override Component CloneFor(GameObject owner) { throw new InvalidOperationException(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -46,12 +46,9 @@ namespace UnityEngine
 			if (loaded.TryGetValue(path + ":" + type.Name, out Object o)) return o;
 			if (Manifest().TryGetValue(path, out string[] types))
 			{
-				bool asset = GameObject.buildingAsset;
-				GameObject.buildingAsset = true;
 				List<string> roots = new List<string>(), fields = new List<string>();
 				foreach (string t in types) (t.Contains("=") ? fields : roots).Add(t);
-				o = Build(path.Substring(path.LastIndexOf('/') + 1), FindTypes(roots.ToArray()), null, fields.ToArray());
-				GameObject.buildingAsset = asset;
+				o = GameObject.Building(true, () => Build(path.Substring(path.LastIndexOf('/') + 1), FindTypes(roots.ToArray()), null, fields.ToArray()));
 			}
 			else o = Missing(path.Substring(path.LastIndexOf('/') + 1), type);
 			loaded[path + ":" + type.Name] = o;
@@ -62,13 +59,7 @@ namespace UnityEngine
 		internal static Object Missing(string name, Type type)
 		{
 			if (type == typeof(Object) || type == typeof(GameObject))
-			{
-				bool asset = GameObject.buildingAsset;
-				GameObject.buildingAsset = true;
-				GameObject go = new GameObject(name) { placeholder = true };
-				GameObject.buildingAsset = asset;
-				return go;
-			}
+				return GameObject.Building(true, () => new GameObject(name) { placeholder = true });
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = name };
 			if (type == typeof(Material)) return new Material { name = name };
 			if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
@@ -110,10 +101,7 @@ namespace UnityEngine
 		// a scene root: built whole, then woken as a loaded scene is
 		public static GameObject BuildScene(string name, Type[] components, string[] onlyFields)
 		{
-			GameObject.buildingAsset = true;
-			GameObject go = Build(name, components, onlyFields);
-			GameObject.buildingAsset = false;
-			return go.Clone(null);
+			return GameObject.Building(true, () => Build(name, components, onlyFields)).Clone(null);
 		}
 		static void Fill(Component c, int depth, string[] onlyFields = null, Dictionary<string, Type[]> carried = null)
 		{
