@@ -67,10 +67,7 @@ public static class Player
 			string[] names = halves[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (names.Length == 0 || names[0] != root) continue;
 			string[] fields = halves[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			GameObject go = Resources.BuildScene(root, Resources.FindTypes(names[1..]), fields);
-			Transform ui = go.transform.Find("uiLayer");
-			if (ui != null && ui.GetComponent<UIRoot>() == null) ui.gameObject.AddComponent<UIRoot>();
-			return go;
+			return Resources.BuildScene(root, Resources.FindTypes(names[1..]), fields);
 		}
 		throw new ArgumentException("no scene root " + root);
 	}

@@ -98,10 +98,13 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray()) Fill(c, 0, onlyFields, carried);
 			return go;
 		}
-		// a scene root: built whole, then woken as a loaded scene is
-		public static GameObject BuildScene(string name, Type[] components, string[] onlyFields)
+		// a scene root: built whole, then woken as a loaded scene is; fields: the ones the scene fills,
+		// each as name or name=Type,Type
+		public static GameObject BuildScene(string name, Type[] components, string[] fields)
 		{
-			return GameObject.Building(true, () => Build(name, components, onlyFields)).Clone(null);
+			string[] names = Array.ConvertAll(fields, f => f.Split('=')[0]);
+			string[] specs = Array.FindAll(fields, f => f.Contains("="));
+			return GameObject.Building(true, () => Build(name, components, names, specs)).Clone(null);
 		}
 		static void Fill(Component c, int depth, string[] onlyFields = null, Dictionary<string, Type[]> carried = null)
 		{
