@@ -100,8 +100,6 @@ namespace strange.extensions.injector.api
 	public interface IInjectionBinder
 	{
 		IInjectionBinding Bind<T>();
-		IInjectionBinding Bind(Type type);
-		object GetInstance(Type type);
 	}
 }
 
