@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -113,8 +114,22 @@ public static class Player
 					break;
 			}
 		}
-		catch (Exception e) { Console.WriteLine("ERROR " + command + ": " + e.Message); }
+		catch (Exception e) { Console.WriteLine("ERROR " + command + ": " + Explain(e)); }
 		return true;
+	}
+
+	// the exception a handler threw (not the invocation's wrapper), with its first frame in the app's src/
+	static string Explain(Exception e)
+	{
+		while (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
+		string text = e.GetType().Name + ": " + e.Message;
+		foreach (StackFrame frame in new StackTrace(e, true).GetFrames())
+		{
+			string file = frame.GetFileName();
+			int at = file == null ? -1 : file.Replace('\\', '/').LastIndexOf("/src/");
+			if (at >= 0) return text + " at " + frame.GetMethod().DeclaringType + "." + frame.GetMethod().Name + " (" + file.Substring(at + 1).Replace('\\', '/') + ":" + frame.GetFileLineNumber() + ")";
+		}
+		return text;
 	}
 
 	// the active object whose path ends with the given path
@@ -130,7 +145,8 @@ public static class Player
 		return t.parent == null ? t.gameObject.name : PathOf(t.parent) + "/" + t.gameObject.name;
 	}
 
-	// the active panels under the UI roots, with their labels, inputs, toggles and buttons
+	// the active panels under the UI roots, with their labels, inputs, toggles, buttons and the objects
+	// their views hold; then the avatars in the scene, as their skins were applied, and the name tags
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -139,12 +155,51 @@ public static class Player
 			{
 				if (!panel.gameObject.activeInHierarchy) continue;
 				sb.AppendLine("panel " + panel.gameObject.name);
-				Describe(panel, panel.gameObject.name, sb);
+				HashSet<GameObject> held = new HashSet<GameObject>();
+				strange.extensions.mediation.impl.View view = panel.GetComponent<strange.extensions.mediation.impl.View>();
+				if (view != null)
+					foreach (System.Reflection.FieldInfo f in view.GetType().GetFields())
+						if (f.GetValue(view) is GameObject go) held.Add(go);
+				Describe(panel, panel.gameObject.name, sb, held);
 			}
+		foreach (Avatar avatar in UnityEngine.Object.FindObjectsOfType<Avatar>())
+			if (avatar.gameObject.activeInHierarchy && avatar.curSkinInfoVO != null) DescribeAvatar(avatar, sb);
+		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+			if (text.gameObject.activeInHierarchy) sb.AppendLine("text " + PathOf(text.transform) + ": " + text.text);
 		return sb.ToString();
 	}
 
-	static void Describe(UnityEngine.Transform parent, string path, StringBuilder sb)
+	// the skin's fields, then each part and ornament: its model, and each renderer's material, texture and colour
+	static void DescribeAvatar(Avatar avatar, StringBuilder sb)
+	{
+		SkinInfoVO skin = avatar.curSkinInfoVO;
+		sb.Append("avatar " + PathOf(avatar.transform) + ":");
+		foreach (System.Reflection.FieldInfo f in typeof(SkinInfoVO).GetFields())
+			if (f.Name != "version" && f.Name != "current" && f.Name != "nick") sb.Append(" " + f.Name + "=" + f.GetValue(skin));
+		sb.AppendLine();
+		List<KeyValuePair<string, GameObject>> parts = new List<KeyValuePair<string, GameObject>>(avatar.modelTypeDic);
+		parts.AddRange(avatar.ornamentTypeDic);
+		HashSet<GameObject> own = new HashSet<GameObject>();
+		foreach (KeyValuePair<string, GameObject> part in parts) own.Add(part.Value);
+		if (avatar.modelTypeDic.TryGetValue("tou", out GameObject head) && head.TryGetComponent(out Animation animation))
+			foreach (AnimationState state in animation) sb.AppendLine("  action " + state.name + ", speed " + state.speed);
+		foreach (KeyValuePair<string, GameObject> part in parts)
+		{
+			if (part.Value == null) continue;
+			sb.AppendLine("  part " + part.Key + ": " + part.Value.name);
+			Renderers(part.Value, own, sb);
+		}
+	}
+
+	static void Renderers(GameObject go, HashSet<GameObject> parts, StringBuilder sb)
+	{
+		if (go.TryGetComponent(out Renderer r))
+			sb.AppendLine("    " + go.name + ": material " + r.material.name + ", texture " + (r.material.mainTexture == null ? "none" : r.material.mainTexture.name) + ", colour " + r.material.color);
+		foreach (UnityEngine.Transform t in go.transform)
+			if (!parts.Contains(t.gameObject)) Renderers(t.gameObject, parts, sb);
+	}
+
+	static void Describe(UnityEngine.Transform parent, string path, StringBuilder sb, HashSet<GameObject> held)
 	{
 		foreach (UnityEngine.Transform t in parent)
 		{
@@ -159,7 +214,8 @@ public static class Player
 			if (toggle != null) sb.AppendLine("  toggle " + p + ": " + (toggle.value ? "on" : "off"));
 			else if (go.TryGetComponent(out UIEventListener _) || go.TryGetComponent(out UIButton _))
 				sb.AppendLine("  button " + p);
-			Describe(t, p, sb);
+			else if (field == null && label == null && held.Contains(go)) sb.AppendLine("  object " + p);
+			Describe(t, p, sb, held);
 		}
 	}
 }

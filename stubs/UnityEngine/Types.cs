@@ -169,7 +169,7 @@ namespace UnityEngine
 		public Color color = new Color(1, 1, 1);
 		public Texture mainTexture;
 		public Material() { }
-		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
+		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
 		public void SetColor(string name, Color value) { props[name] = value; }
 		public void SetTexture(string name, Texture value) { props[name] = value; }
 	}
@@ -226,13 +226,32 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 	}
 
-	public class AudioClip : Object { public float length; }
+	public class AudioClip : Object
+	{
+		public float length;
+		// a WAV file's clip: its length from the RIFF header (the data chunk's size over the bytes a second)
+		internal static AudioClip FromWav(string name, byte[] wav)
+		{
+			AudioClip clip = new AudioClip { name = name };
+			int byteRate = 0;
+			for (int at = 12, size; at + 8 <= wav.Length && (size = BitConverter.ToInt32(wav, at + 4)) >= 0; at += 8 + size)
+			{
+				string chunk = System.Text.Encoding.ASCII.GetString(wav, at, 4);
+				if (chunk == "fmt " && at + 20 <= wav.Length) byteRate = BitConverter.ToInt32(wav, at + 16);
+				if (chunk == "data" && byteRate > 0) { clip.length = (float)size / byteRate; break; }
+			}
+			return clip;
+		}
+	}
+	// plays nothing aloud: a clip plays for its length
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool isPlaying;
+		float until = -1;
+		public bool isPlaying { get { return clip != null && Time.time < until; } }
 		public float volume = 1, minDistance = 1, maxDistance = 500;
 		public AudioRolloffMode rolloffMode;
-		public void Play() { isPlaying = clip != null; }
+		public void Play() { until = clip == null ? -1 : Time.time + clip.length; }
+		public void Stop() { until = -1; }
 	}
 }

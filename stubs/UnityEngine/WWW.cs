@@ -72,7 +72,7 @@ namespace UnityEngine
 			}
 		}
 		public AudioClip audioClip { get { return GetAudioClip(true); } }
-		public AudioClip GetAudioClip(bool threeD) { return new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; }
+		public AudioClip GetAudioClip(bool threeD) { return AudioClip.FromWav(Path.GetFileNameWithoutExtension(url), bytes); }
 		void Wait() { task.Wait(); }
 		public void Dispose() { }
 	}

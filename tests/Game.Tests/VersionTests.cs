@@ -77,7 +77,7 @@ public class VersionTests
 			Assert.Equal("nan", manager.defaultSkinInfoVO.sex);
 			Assert.Equal("1001", manager.defaultSkinInfoVO.bizi);
 			Assert.Equal("120&80&60", manager.SkinColorConfig["toufa_color"]["1001"].color);
-			Assert.Equal("avatar_yanjing001", manager.SkinOrnamentConfig["glass"]["1002"].body);
+			Assert.Equal("shenti", manager.SkinOrnamentConfig["glass"]["1002"].body);
 			Assert.Equal(new[] { "小萌", "阿偶" }, manager.CardInfoNickList);
 			Assert.Equal("1001", manager.defaultCardInfoVO.pattern);
 			Assert.Equal("1", manager.PhotoInfoConfig["2"].objectionable);
@@ -88,7 +88,7 @@ public class VersionTests
 			Assert.Equal("ar_1002", manager.actionARConfig["ar_1002"].url);
 			Assert.Equal(2, manager.actionQipaoList.Count);
 			Assert.Equal("2", manager.pinchConfigDic["tou"].scale);
-			Assert.Equal("avatar/yanjing", manager.avatarPartDic["0003"].path);
+			Assert.Equal("bip001/head", manager.avatarPartDic["0003"].path);
 			Assert.Equal(2, manager.photoTypeDic.Count);
 			Assert.Equal("animation_0", manager.animationBundleDic["anim_1001"].bundle);
 		}

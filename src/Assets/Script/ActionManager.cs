@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -7,7 +8,17 @@ using System.Collections.Generic;
 public class ActionManager : MonoBehaviour {
 
 	public bool touch_enable = true;
-	private bool _live = false;
+	private bool _winking = false;
+	private bool _listening = false;
+	private bool _speaking = false;
+	private float _nextWinkTime = 0f;
+
+	void Update(){
+		if(_winking && !_listening && Common.avatar.avatar != null && Time.time >= _nextWinkTime){
+			_nextWinkTime = Time.time + Random.Range(2f,5f);
+			Common.avatar.avatar.Wink();
+		}
+	}
 
 	/// <summary>
 	/// 按性别和类型取动作配置, random为真时随机取一个
@@ -26,10 +37,10 @@ public class ActionManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 主形象是否活动(待机动作)
+	/// 主形象是否活动(待机动作, 眨眼)
 	/// </summary>
 	public void giveMainAvatarLive(bool live){
-		_live = live;
+		_winking = live;
 		if(live){
 			PlayMainAvatarDaiji();
 		}
@@ -42,28 +53,54 @@ public class ActionManager : MonoBehaviour {
 		Common.avatar.avatar.PlayAction(getActionConfigVOBySexAndType(Common.avatar.mainSkinInfoVO.sex,"0000",false));
 	}
 
+	/// <summary>
+	/// 开始眨眼, 每隔几秒一次
+	/// </summary>
 	public void MainAvatarStartWink(){
-		if(_live && Common.avatar.avatar != null){
-			Common.avatar.avatar.Wink();
+		_winking = true;
+		_nextWinkTime = Time.time;
+	}
+
+	/// <summary>
+	/// 说话: 张嘴直到停止说话
+	/// </summary>
+	public void MainAvatarStartSpeak(){
+		Debug.Log("ActionManager -> MainAvatarStartSpeak");
+		if(!_speaking){
+			_speaking = true;
+			StartCoroutine(ISpeak());
 		}
 	}
 
-	public void MainAvatarStartSpeak(){
-		if(Common.avatar.avatar != null){
+	IEnumerator ISpeak(){
+		while(_speaking && Common.avatar.avatar != null){
 			Common.avatar.avatar.Speak();
+			yield return new WaitForSeconds(0.2f);
 		}
+		_speaking = false;
 	}
 
 	public void MainAvatarStopSpeak(){
+		Debug.Log("ActionManager -> MainAvatarStopSpeak");
+		_speaking = false;
 		PlayMainAvatarDaiji();
 	}
 
+	/// <summary>
+	/// 听: 暂停动作和眨眼
+	/// </summary>
 	public void PlayMainAvatarStartListen(){
-		_live = false;
+		_listening = true;
+		if(Common.avatar.avatar != null){
+			Common.avatar.avatar.PauseAction();
+		}
 	}
 
 	public void PlayMainAvatarStopListen(){
-		_live = true;
+		_listening = false;
+		if(Common.avatar.avatar != null){
+			Common.avatar.avatar.ResumeAction();
+		}
 	}
 
 	public void PlayARAction(ActionArConfigVO vo){

@@ -515,6 +515,9 @@ public class PluginManager : MonoBehaviour
 
 	public void TomStopPlay (string str)
 	{
+		if (tomSource != null) {
+			tomSource.Stop ();
+		}
 	}
 
 	//录屏接口
