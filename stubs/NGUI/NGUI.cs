@@ -164,6 +164,8 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	public bool isSelected;
 	string mValue = string.Empty;
+	// the label that shows the typed text, where none is set: the input's own
+	void Awake() { if (label == null) label = gameObject.TryGetComponent(out UILabel own) ? own : null; }
 	public string value
 	{
 		get { return mValue; }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Resources and AssetBundle. Prefabs are engine content:
 // a path listed in the prefab manifest (Assets/Resources/prefabs.txt: a line each, the path, then the
-// root's component types, then field=Type,Type for a GameObject field whose child carries components)
+// root's component types, then field=Type,Type for a field whose child carries (more) components)
 // builds a blank placeholder with those components; every other asset is missing art and comes as a
 // blank placeholder of the asked type. Android's bridge is absent here.
 using System;
@@ -87,7 +87,7 @@ namespace UnityEngine
 
 		// a blank placeholder: the components, and each null public field of GameObject or component
 		// type filled with a child named after the field, carrying that component
-		// (only the fields named in onlyFields, where given; fieldTypes: field=Type,Type for GameObject fields)
+		// (only the fields named in onlyFields, where given; fieldTypes: field=Type,Type for more components on a field's child)
 		public static GameObject Build(string name, Type[] components, string[] onlyFields = null, string[] fieldTypes = null)
 		{
 			GameObject go = new GameObject(name) { placeholder = true };
@@ -128,6 +128,8 @@ namespace UnityEngine
 				Component added = child.AddComponent(f.FieldType);
 				f.SetValue(c, added);
 				if (!(f.FieldType == c.GetType())) Fill(added, depth + 1);
+				if (carried != null && carried.TryGetValue(f.Name, out Type[] more))
+					foreach (Type t in more) Fill(child.AddComponent(t), depth + 1);
 			}
 		}
 	}
