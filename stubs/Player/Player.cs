@@ -132,11 +132,13 @@ public static class Player
 		return text;
 	}
 
-	// the active object whose path ends with the given path
+	// the active object whose path ends with the given path (path#N: the Nth of them)
 	public static GameObject Target(string path)
 	{
+		int n = 1, at = path.LastIndexOf('#');
+		if (at > 0) { n = int.Parse(path.Substring(at + 1)); path = path.Substring(0, at); }
 		foreach (UnityEngine.Transform t in UnityEngine.Object.FindObjectsOfType<UnityEngine.Transform>())
-			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t)).EndsWith("/" + path)) return t.gameObject;
+			if (t.gameObject.activeInHierarchy && ("/" + PathOf(t)).EndsWith("/" + path) && --n == 0) return t.gameObject;
 		throw new ArgumentException("nothing active at " + path);
 	}
 
@@ -211,6 +213,8 @@ public static class Player
 			go.TryGetComponent(out UIToggle toggle);
 			if (field != null) sb.AppendLine("  input " + p + ": " + field.value);
 			else if (label != null) sb.AppendLine("  label " + p + ": " + label.text);
+			if (go.TryGetComponent(out UITexture texture) && texture.mainTexture != null)
+				sb.AppendLine("  texture " + p + ": " + (texture.mainTexture.name == string.Empty ? "" : texture.mainTexture.name + " ") + texture.mainTexture.width + "x" + texture.mainTexture.height);
 			if (toggle != null) sb.AppendLine("  toggle " + p + ": " + (toggle.value ? "on" : "off"));
 			else if (go.TryGetComponent(out UIEventListener _) || go.TryGetComponent(out UIButton _))
 				sb.AppendLine("  button " + p);

@@ -113,6 +113,15 @@ namespace UnityEngine
 			{
 				if (f.GetValue(c) != null || (onlyFields != null && Array.IndexOf(onlyFields, f.Name) < 0)) continue;
 				bool isGo = f.FieldType == typeof(GameObject);
+				// a list of objects the scene names (field=Type,Type): one child, carrying those components
+				if (f.FieldType == typeof(GameObject[]) && carried != null && carried.TryGetValue(f.Name, out Type[] listed))
+				{
+					GameObject item = new GameObject(f.Name) { placeholder = true };
+					item.transform.parent = c.transform;
+					foreach (Type t in listed) Fill(item.AddComponent(t), depth + 1);
+					f.SetValue(c, new[] { item });
+					continue;
+				}
 				if (!isGo && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract)) continue;
 				// a view is a panel of its own, set into such a field at run time: no prefab holds one
 				if (typeof(strange.extensions.mediation.impl.View).IsAssignableFrom(f.FieldType)) continue;

@@ -1,5 +1,5 @@
-// Stand-in for Vuforia (the AR camera SDK): the camera accepts the calls; a trackable reports found or
-// lost when the player says so. No camera or tracking is run.
+// Stand-in for Vuforia (the AR camera SDK): the camera accepts the calls and logs its direction and focus;
+// a trackable reports found or lost when the player says so. No camera or tracking is run.
 using UnityEngine;
 
 namespace Vuforia
@@ -11,12 +11,12 @@ namespace Vuforia
 		static readonly CameraDevice instance = new CameraDevice();
 		public static CameraDevice Instance { get { return instance; } }
 		CameraDirection direction = CameraDirection.CAMERA_DEFAULT;
-		public bool Init(CameraDirection cameraDirection) { direction = cameraDirection; return true; }
+		public bool Init(CameraDirection cameraDirection) { direction = cameraDirection; Debug.Log("Vuforia camera " + cameraDirection); return true; }
 		public bool Deinit() { return true; }
 		public bool Start() { return true; }
 		public bool Stop() { return true; }
 		public CameraDirection GetCameraDirection() { return direction; }
-		public bool SetFocusMode(FocusMode mode) { return true; }
+		public bool SetFocusMode(FocusMode mode) { Debug.Log("Vuforia focus " + mode); return true; }
 	}
 
 	public interface ITrackableEventHandler

@@ -14,9 +14,10 @@ public class ActionManager : MonoBehaviour {
 	private float _nextWinkTime = 0f;
 
 	void Update(){
-		if(_winking && !_listening && Common.avatar.avatar != null && Time.time >= _nextWinkTime){
+		Avatar avatar = Common.avatar.avatar;
+		if(_winking && !_listening && avatar != null && avatar.curSkinInfoVO != null && Time.time >= _nextWinkTime){
 			_nextWinkTime = Time.time + Random.Range(2f,5f);
-			Common.avatar.avatar.Wink();
+			avatar.Wink();
 		}
 	}
 
@@ -103,7 +104,25 @@ public class ActionManager : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// AR动作: 在AR形象上播放, vo为null时回到待机
+	/// </summary>
 	public void PlayARAction(ActionArConfigVO vo){
+		Avatar avatar = Common.avatar.avatar;
+		if(avatar == null || avatar.curSkinInfoVO == null){
+			return;
+		}
+		if(vo == null){
+			avatar.PlayAction(getActionConfigVOBySexAndType(avatar.curSkinInfoVO.sex,"0000",false));
+			return;
+		}
 		Debug.Log("ActionManager -> PlayARAction " + vo.name);
+		ActionConfigVO actionVO = new ActionConfigVO();
+		actionVO.name = vo.name;
+		actionVO.bundle = vo.bundle;
+		actionVO.url = vo.url;
+		actionVO.speed = "1";
+		actionVO.sex = avatar.curSkinInfoVO.sex;
+		avatar.PlayAction(actionVO);
 	}
 }

@@ -1,0 +1,78 @@
+using System.IO;
+using Xunit;
+
+// The AR panel from the main screen: the own avatar on the marker, its actions and name tag, the AR photo.
+public class ARTests
+{
+	const string data = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}],\"skins\":[{\"id\":\"3\",\"userid\":\"5\",\"current\":\"1\","
+		+ "\"nick\":\"me\",\"sex\":\"nv\",\"toufa_nan\":\"1001\",\"toufa_nv\":\"1002\",\"tou\":\"1002\",\"meimao\":\"1001\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1002\",\"yanjing\":\"1002\","
+		+ "\"zui\":\"1001\",\"toufa_color\":\"1002\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1002\",\"toushi\":\"null\",\"glass\":\"1001\",\"huzi\":\"null\",\"maozi\":\"1002\",\"bizi\":\"1001\",\"version\":\"1\"}]}";
+
+	static string Run(App app, params string[] commands)
+	{
+		Directory.CreateDirectory(app.DataPath);
+		File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
+		string[] all = new string[commands.Length + 5];
+		new[] { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "click MainPanel/ARBtn", "wait Vuforia focus" }.CopyTo(all, 0);
+		commands.CopyTo(all, 5);
+		return app.Run("AppMain", all);
+	}
+
+	static string After(string output, string mark) { return output.Substring(output.LastIndexOf(mark)); }
+
+	[Fact]
+	public void TheMarkerPlacesTheOwnAvatarTheCameraSwitchesAndBackShowsTheMainAvatar()
+	{
+		using (App app = new App(data))
+		{
+			string output = Run(app, "send targetList Found", "frames 3", "screen", "click ARPanel/SwitchBtn", "send targetList Lost", "frames 3", "screen",
+				"click ARPanel/BackBtn", "frames 10", "screen");
+			string found = output.Substring(output.IndexOf("panel ARPanel"));
+			Assert.Contains("avatar AppMain/AR/targetList/avatarObject/Avatar: id=3 sex=nv", found);
+			Assert.Contains("  part glass: glass_1001\n", found);
+			Assert.Contains("text AppMain/AR/nameMask/tf: Ann", found);
+			Assert.Contains("Vuforia camera CAMERA_FRONT", output);
+			string lost = found.Substring(found.IndexOf("panel ARPanel", 1));
+			Assert.Contains("object ARPanel/maskView", lost);
+			Assert.Contains("object ARPanel/selfTips", lost);
+			Assert.DoesNotContain("avatar AppMain/AR", lost);
+			string back = After(output, "Vuforia camera");
+			Assert.StartsWith("Vuforia camera CAMERA_BACK", back);
+			Assert.Contains("panel MainPanel", back);
+			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=3 sex=nv", back);
+			Assert.DoesNotContain("ERROR", output);
+		}
+	}
+
+	[Fact]
+	public void AnActionPlaysOnTheARAvatarTheNoneItemStopsItAndTheNameTagHides()
+	{
+		using (App app = new App(data))
+		{
+			string output = Run(app, "send targetList Found", "click ARPanel/tabTable/ARActionElement#3", "frames 2", "screen",
+				"click ARPanel/tabTable/ARActionElement", "click ARPanel/nameTipsCb", "frames 2", "screen");
+			string playing = output.Substring(output.IndexOf("ActionManager -> PlayARAction ar_1002"));
+			Assert.Contains("  action ar_1002, speed 1\n", playing.Substring(0, playing.IndexOf("text AppMain/AR")));
+			string stopped = After(output, "panel ARPanel");
+			Assert.Contains("toggle ARPanel/nameTipsCb: off", stopped);
+			Assert.Contains("  action nv_daiji, speed 1\n", stopped);
+			Assert.DoesNotContain("text AppMain/AR/nameMask", stopped);
+		}
+	}
+
+	[Fact]
+	public void AnARShotIsSavedAsAPngAndOpensTheSaveSharePanel()
+	{
+		using (App app = new App(data))
+		{
+			string output = Run(app, "send targetList Found", "click ARPanel/ShotBtn", "frames 10", "screen");
+			string[] shots = Directory.GetFiles(Path.Combine(app.folder, "cache", "shot"), "*.png");
+			Assert.Single(shots);
+			byte[] png = File.ReadAllBytes(shots[0]);
+			Assert.Equal(new byte[] { 137, 80, 78, 71 }, png[0..4]);
+			string panel = After(output, "panel ");
+			Assert.StartsWith("panel SaveSharePanel", panel);
+			Assert.Contains("texture SaveSharePanel/texture/texture: 640x836", panel);
+		}
+	}
+}
