@@ -213,12 +213,12 @@ public static class Player
 			go.TryGetComponent(out UIToggle toggle);
 			if (field != null) sb.AppendLine("  input " + p + ": " + field.value);
 			else if (label != null) sb.AppendLine("  label " + p + ": " + label.text);
-			if (go.TryGetComponent(out UITexture texture) && texture.mainTexture != null)
-				sb.AppendLine("  texture " + p + ": " + (texture.mainTexture.name == string.Empty ? "" : texture.mainTexture.name + " ") + texture.mainTexture.width + "x" + texture.mainTexture.height);
+			bool drawn = go.TryGetComponent(out UITexture texture) && texture.mainTexture != null;
+			if (drawn) sb.AppendLine("  texture " + p + ": " + (texture.mainTexture.name == string.Empty ? "" : texture.mainTexture.name + " ") + texture.mainTexture.width + "x" + texture.mainTexture.height);
 			if (toggle != null) sb.AppendLine("  toggle " + p + ": " + (toggle.value ? "on" : "off"));
 			else if (go.TryGetComponent(out UIEventListener _) || go.TryGetComponent(out UIButton _))
 				sb.AppendLine("  button " + p);
-			else if (field == null && label == null && held.Contains(go)) sb.AppendLine("  object " + p);
+			else if (field == null && label == null && !drawn && held.Contains(go)) sb.AppendLine("  object " + p);
 			Describe(t, p, sb, held);
 		}
 	}

@@ -183,8 +183,10 @@ namespace UnityEngine
 		// the stand-in draws nothing: rendering leaves the target blank
 		public void Render() { }
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray { origin = position }; }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
+		// the scene's cameras face the avatars from the front: world x runs right to left on the screen,
+		// the world's origin at the screen's centre, a hundred pixels a unit
+		public Vector3 WorldToScreenPoint(Vector3 p) { return new Vector3(pixelWidth / 2f - p.x * 100, pixelHeight / 2f + p.y * 100, p.z); }
+		public Vector3 ScreenToWorldPoint(Vector3 p) { return new Vector3((pixelWidth / 2f - p.x) / 100, (p.y - pixelHeight / 2f) / 100, p.z); }
 	}
 
 	public class AnimationClip : Object
@@ -203,12 +205,16 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 		AnimationClip _clip;
-		// a placeholder model's animation is a blank clip named after the model
+		// a placeholder model's animation is a blank clip named after the model, with its state
 		public AnimationClip clip
 		{
 			get
 			{
-				if (_clip == null && gameObject != null && gameObject.placeholder) _clip = new AnimationClip { name = gameObject.name };
+				if (_clip == null && gameObject != null && gameObject.placeholder)
+				{
+					_clip = new AnimationClip { name = gameObject.name };
+					if (this[_clip.name] == null) AddClip(_clip, _clip.name);
+				}
 				return _clip;
 			}
 			set { _clip = value; }
