@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -106,6 +107,18 @@ public static class Player
 					string[] send = parts[2].Split(new[] { ' ' }, 2);
 					Target(parts[1]).SendMessage(send[0], send.Length > 1 ? send[1] : null);
 					break;
+				case "drag":
+					// the left button down at x1 y1, moved to x2 y2 on the next frame, up on the one after
+					float[] at = Array.ConvertAll(parts[1].Split(' ').Concat(parts[2].Split(' ')).ToArray(), float.Parse);
+					Input.mousePosition = new Vector3(at[0], at[1], 0);
+					Input.buttonDownFrame = Lifecycle.frameCount + 1;
+					Input.buttonUpFrame = Lifecycle.frameCount + 3;
+					Lifecycle.RunFrame();
+					Input.mousePosition = new Vector3(at[2], at[3], 0);
+					Lifecycle.RunFrame();
+					Lifecycle.RunFrame();
+					Input.buttonDownFrame = Input.buttonUpFrame = -1;
+					break;
 				case "screen":
 					Console.Write(Screen());
 					break;
@@ -183,6 +196,7 @@ public static class Player
 		parts.AddRange(avatar.ornamentTypeDic);
 		HashSet<GameObject> own = new HashSet<GameObject>();
 		foreach (KeyValuePair<string, GameObject> part in parts) own.Add(part.Value);
+		if (avatar.Model.transform.eulerAngles.y != 0) sb.AppendLine("  turned " + avatar.Model.transform.eulerAngles.y);
 		if (avatar.modelTypeDic.TryGetValue("tou", out GameObject head) && head.TryGetComponent(out Animation animation))
 			foreach (AnimationState state in animation) sb.AppendLine("  action " + state.name + ", speed " + state.speed);
 		foreach (KeyValuePair<string, GameObject> part in parts)
@@ -215,6 +229,12 @@ public static class Player
 			else if (label != null) sb.AppendLine("  label " + p + ": " + label.text);
 			bool drawn = go.TryGetComponent(out UITexture texture) && texture.mainTexture != null;
 			if (drawn) sb.AppendLine("  texture " + p + ": " + (texture.mainTexture.name == string.Empty ? "" : texture.mainTexture.name + " ") + texture.mainTexture.width + "x" + texture.mainTexture.height);
+			bool white = go.TryGetComponent(out UISprite sprite) && sprite.color.r == 1 && sprite.color.g == 1 && sprite.color.b == 1;
+			if (sprite != null && (sprite.spriteName != string.Empty || !white))
+			{
+				drawn = true;
+				sb.AppendLine("  sprite " + p + ": " + sprite.spriteName + (white ? "" : (sprite.spriteName == string.Empty ? "" : " ") + sprite.color));
+			}
 			if (toggle != null) sb.AppendLine("  toggle " + p + ": " + (toggle.value ? "on" : "off"));
 			else if (go.TryGetComponent(out UIEventListener _) || go.TryGetComponent(out UIButton _))
 				sb.AppendLine("  button " + p);

@@ -2,17 +2,22 @@
 // from the request and the stored data. Error codes are those the app's ErrorMsg knows.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 
 public static class Api
 {
 	static readonly string[] userFields = { "id", "nickname", "password", "qq", "phone", "deviceid", "email" };
+	static readonly string[] skinFields = { "sex", "toufa_nan", "toufa_nv", "tou", "meimao", "shenti_nan", "shenti_nv", "yanjing", "zui",
+		"toufa_color", "shenti_color", "yanjing_color", "toushi", "glass", "huzi", "maozi", "bizi" };
+	static readonly string[] ornaments = { "toushi", "glass", "huzi", "maozi" };
 
 	public static JsonObject Answer(string action, Dictionary<string, string> form, Dictionary<string, byte[]> files, Store store)
 	{
 		string F(string key) { return form.TryGetValue(key, out string v) ? v : string.Empty; }
-		JsonObject user;
+		JsonObject user, skin;
 		switch (action)
 		{
 			case "init/setConfig":
@@ -45,6 +50,59 @@ public static class Api
 				return Change(store, F("id"), "qq", F("qq"), -3);
 			case "user/modifyNickName":
 				return Change(store, F("id"), "nickname", F("nickname"), null);
+			case "skin/getSkinList":
+				if (store.Find("users", u => Str(u, "id") == F("userid")) == null) return Msg(-1);
+				JsonArray skinlist = new JsonArray();
+				foreach (JsonObject row in Skins(store, F("userid")))
+				{
+					JsonObject entry = (JsonObject)row.DeepClone();
+					entry["skinid"] = Str(row, "id");
+					skinlist.Add(entry);
+				}
+				return new JsonObject { ["msg"] = 1, ["skinlist"] = skinlist.Count == 0 ? (JsonNode)"" : skinlist };
+			case "skin/getSkinInfoById":
+				skin = store.Find("skins", k => Str(k, "id") == F("id"));
+				return skin == null ? Msg(-3) : new JsonObject { ["msg"] = 1, ["skininfo"] = skin.DeepClone() };
+			case "skin/addSkin":
+				if (store.Find("users", u => Str(u, "id") == F("userid")) == null || Skins(store, F("userid")).Count >= 4) return Msg(-1);
+				bool first = !Skins(store, F("userid")).Any(k => Str(k, "current") == "1");
+				skin = new JsonObject { ["id"] = store.NextId("skins").ToString(), ["userid"] = F("userid"), ["current"] = first ? "1" : "0", ["nick"] = "", ["version"] = "1" };
+				store.Table("skins").Add(skin);
+				return SkinSaved(store, skin, form);
+			case "skin/modifySkin":
+				skin = OwnSkin(store, F("id"), F("userid"));
+				if (skin == null) return Msg(-3);
+				skin["version"] = (int.Parse(Str(skin, "version")) + 1).ToString();
+				if (Str(skin, "current") == "-1") skin["current"] = "0";
+				return SkinSaved(store, skin, form);
+			case "skin/saveSkinFace":
+				if (store.Find("skins", k => Str(k, "id") == F("id")) == null) return Msg(-3);
+				if (!files.TryGetValue("face", out byte[] face) || face.Length == 0) return Msg(-6);
+				Directory.CreateDirectory(Path.Combine(store.folder, "uploads", "face"));
+				File.WriteAllBytes(Path.Combine(store.folder, "uploads", "face", "face_" + F("id") + ".jpg"), face);
+				return Msg(1);
+			case "skin/matchSkinSimilar":
+				return MatchSkins(files.TryGetValue("face", out byte[] photo) ? photo : new byte[0]);
+			case "skin/saveSkinCurrent":
+				skin = OwnSkin(store, F("id"), F("userid"));
+				if (skin == null || Str(skin, "current") == "-1") return Msg(-3);
+				foreach (JsonObject k in Skins(store, F("userid"))) if (Str(k, "current") == "1") k["current"] = "0";
+				skin["current"] = "1";
+				store.Save();
+				return new JsonObject { ["msg"] = 1, ["skininfo"] = skin.DeepClone() };
+			case "skin/saveSkinName":
+				skin = store.Find("skins", k => Str(k, "id") == F("id"));
+				if (skin == null) return Msg(-3);
+				skin["nick"] = F("nick");
+				store.Save();
+				return Msg(1);
+			case "skin/deleteSkin":
+				skin = OwnSkin(store, F("id"), F("userid"));
+				if (skin == null) return Msg(-3);
+				if (Str(skin, "current") == "1") return Msg(-8);
+				skin["current"] = "-1";
+				store.Save();
+				return Msg(1);
 			case "count/CountView":
 				JsonObject counts = (JsonObject)store.data["counts"];
 				string view = F("view");
@@ -57,6 +115,47 @@ public static class Api
 	}
 
 	public static JsonObject Msg(int msg) { return new JsonObject { ["msg"] = msg }; }
+
+	// a user's skins: the character library's slots, a deleted one kept with current "-1" until it is reused
+	static List<JsonObject> Skins(Store store, string userid)
+	{
+		return store.Table("skins").Cast<JsonObject>().Where(k => Str(k, "userid") == userid).ToList();
+	}
+	static JsonObject OwnSkin(Store store, string id, string userid)
+	{
+		return store.Find("skins", k => Str(k, "id") == id && Str(k, "userid") == userid);
+	}
+	static JsonObject SkinSaved(Store store, JsonObject skin, Dictionary<string, string> form)
+	{
+		foreach (string f in skinFields) skin[f] = form.TryGetValue(f, out string v) ? v : string.Empty;
+		store.Save();
+		return new JsonObject { ["msg"] = 1, ["skinid"] = Str(skin, "id"), ["version"] = Str(skin, "version"), ["current"] = Str(skin, "current") };
+	}
+
+	// the face match: four candidates drawn from the photo's own bytes (each part 1001 or 1002, the ids every
+	// part's config has; an ornament may be left off); not a PNG or JPEG -5, nothing uploaded -6, a picture too
+	// small to hold a face (under 1 KB) -7
+	static JsonObject MatchSkins(byte[] photo)
+	{
+		if (photo.Length == 0) return Msg(-6);
+		bool png = photo.Length > 8 && photo[0] == 137 && photo[1] == 80, jpeg = photo.Length > 2 && photo[0] == 0xFF && photo[1] == 0xD8;
+		if (!png && !jpeg) return Msg(-5);
+		if (photo.Length < 1024) return Msg(-7);
+		JsonArray list = new JsonArray();
+		for (int i = 0; i < 4; i++)
+		{
+			byte[] hash = SHA256.HashData(photo.Concat(new[] { (byte)i }).ToArray());
+			JsonObject candidate = new JsonObject { ["id"] = "", ["version"] = "0", ["nick"] = "", ["current"] = "0" };
+			for (int k = 0; k < skinFields.Length; k++)
+			{
+				string f = skinFields[k];
+				string part = "100" + (1 + hash[k] % 2);
+				candidate[f] = f == "sex" ? (hash[k] % 2 == 0 ? "nan" : "nv") : ornaments.Contains(f) && hash[k] % 3 == 0 ? "null" : part;
+			}
+			list.Add(candidate);
+		}
+		return new JsonObject { ["msg"] = 1, ["skinlist"] = list };
+	}
 	public static string Str(JsonObject row, string key) { return row[key] == null ? string.Empty : row[key].ToString(); }
 
 	static JsonObject Login(Store store, Func<JsonObject, bool> match, string account, string password)

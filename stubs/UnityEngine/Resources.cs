@@ -62,7 +62,9 @@ namespace UnityEngine
 				return GameObject.Building(true, () => new GameObject(name) { placeholder = true });
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = name };
 			if (type == typeof(Material)) return new Material { name = name };
-			if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
+			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+				return GameObject.Building(true, () => new GameObject(name) { placeholder = true }).AddComponent(type);
+			if (typeof(Object).IsAssignableFrom(type))
 			{
 				Object o = (Object)Activator.CreateInstance(type, true);
 				o.name = name;
@@ -93,9 +95,14 @@ namespace UnityEngine
 			GameObject go = new GameObject(name) { placeholder = true };
 			foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
 			Dictionary<string, Type[]> carried = new Dictionary<string, Type[]>();
+			Dictionary<string, int> counts = new Dictionary<string, int>();
 			foreach (string spec in fieldTypes ?? new string[0])
-				carried[spec.Split('=')[0]] = FindTypes(spec.Split('=')[1].Split(','));
-			foreach (Component c in go.components.ToArray()) Fill(c, 0, onlyFields, carried);
+			{
+				string[] field = spec.Split('=')[0].Split('*');
+				carried[field[0]] = FindTypes(spec.Split('=')[1].Split(','));
+				if (field.Length > 1) counts[field[0]] = int.Parse(field[1]);
+			}
+			foreach (Component c in go.components.ToArray()) Fill(c, 0, onlyFields, carried, counts);
 			return go;
 		}
 		// a scene root: built whole, then woken as a loaded scene is; fields: the ones the scene fills,
@@ -106,20 +113,25 @@ namespace UnityEngine
 			string[] specs = Array.FindAll(fields, f => f.Contains("="));
 			return GameObject.Building(true, () => Build(name, components, names, specs)).Clone(null);
 		}
-		static void Fill(Component c, int depth, string[] onlyFields = null, Dictionary<string, Type[]> carried = null)
+		static void Fill(Component c, int depth, string[] onlyFields = null, Dictionary<string, Type[]> carried = null, Dictionary<string, int> counts = null)
 		{
 			if (depth > 3 || c is Transform || c.GetType().Assembly == typeof(GameObject).Assembly) return;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				if (f.GetValue(c) != null || (onlyFields != null && Array.IndexOf(onlyFields, f.Name) < 0)) continue;
 				bool isGo = f.FieldType == typeof(GameObject);
-				// a list of objects the scene names (field=Type,Type): one child, carrying those components
+				// a list of objects the prefab holds (field*N=Type,Type): N children named field_1 to field_N,
+				// each carrying those components
 				if (f.FieldType == typeof(GameObject[]) && carried != null && carried.TryGetValue(f.Name, out Type[] listed))
 				{
-					GameObject item = new GameObject(f.Name) { placeholder = true };
-					item.transform.parent = c.transform;
-					foreach (Type t in listed) Fill(item.AddComponent(t), depth + 1);
-					f.SetValue(c, new[] { item });
+					GameObject[] items = new GameObject[counts != null && counts.TryGetValue(f.Name, out int n) ? n : 1];
+					for (int i = 0; i < items.Length; i++)
+					{
+						items[i] = new GameObject(f.Name + "_" + (i + 1)) { placeholder = true };
+						items[i].transform.parent = c.transform;
+						foreach (Type t in listed) Fill(items[i].AddComponent(t), depth + 1);
+					}
+					f.SetValue(c, items);
 					continue;
 				}
 				if (!isGo && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract)) continue;

@@ -59,14 +59,20 @@ namespace UnityEngine
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 	}
 
+	// the mouse as the player drags it: the left button goes down on one frame and comes up on another
 	public static class Input
 	{
 		public static Vector3 mousePosition;
+		public static int buttonDownFrame = -1, buttonUpFrame = -1;
 		public static bool GetKey(KeyCode key) { return false; }
 		public static float GetAxis(string axis) { return 0; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButton(int button)
+		{
+			int frame = Lifecycle.frameCount;
+			return button == 0 && buttonDownFrame >= 0 && frame >= buttonDownFrame && (buttonUpFrame < 0 || frame < buttonUpFrame);
+		}
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Lifecycle.frameCount == buttonDownFrame; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && Lifecycle.frameCount == buttonUpFrame; }
 	}
 
 	public static class QualitySettings { public static int antiAliasing; }

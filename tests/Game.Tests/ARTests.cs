@@ -25,10 +25,10 @@ public class ARTests
 	{
 		using (App app = new App(data))
 		{
-			string output = Run(app, "send targetList Found", "frames 3", "screen", "click ARPanel/SwitchBtn", "send targetList Lost", "frames 3", "screen",
+			string output = Run(app, "send targetList_1 Found", "frames 3", "screen", "click ARPanel/SwitchBtn", "send targetList_1 Lost", "frames 3", "screen",
 				"click ARPanel/BackBtn", "frames 10", "screen");
 			string found = output.Substring(output.IndexOf("panel ARPanel"));
-			Assert.Contains("avatar AppMain/AR/targetList/avatarObject/Avatar: id=3 sex=nv", found);
+			Assert.Contains("avatar AppMain/AR/targetList_1/avatarObject/Avatar: id=3 sex=nv", found);
 			Assert.Contains("  part glass: glass_1001\n", found);
 			Assert.Contains("text AppMain/AR/nameMask/tf: Ann", found);
 			Assert.Contains("Vuforia camera CAMERA_FRONT", output);
@@ -49,7 +49,7 @@ public class ARTests
 	{
 		using (App app = new App(data))
 		{
-			string output = Run(app, "send targetList Found", "click ARPanel/tabTable/ARActionElement#3", "frames 2", "screen",
+			string output = Run(app, "send targetList_1 Found", "click ARPanel/tabTable/ARActionElement#3", "frames 2", "screen",
 				"click ARPanel/tabTable/ARActionElement", "click ARPanel/nameTipsCb", "frames 2", "screen");
 			string playing = output.Substring(output.IndexOf("ActionManager -> PlayARAction ar_1002"));
 			Assert.Contains("  action ar_1002, speed 1\n", playing.Substring(0, playing.IndexOf("text AppMain/AR")));
@@ -65,7 +65,7 @@ public class ARTests
 	{
 		using (App app = new App(data))
 		{
-			string output = Run(app, "send targetList Found", "click ARPanel/ShotBtn", "frames 10", "screen");
+			string output = Run(app, "send targetList_1 Found", "click ARPanel/ShotBtn", "frames 10", "screen");
 			string[] shots = Directory.GetFiles(Path.Combine(app.folder, "cache", "shot"), "*.png");
 			Assert.Single(shots);
 			byte[] png = File.ReadAllBytes(shots[0]);
