@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
 
 public static class Api
@@ -103,6 +104,50 @@ public static class Api
 				skin["current"] = "-1";
 				store.Save();
 				return Msg(1);
+			case "friend/getFriendList":
+				if (store.Find("users", u => Str(u, "id") == F("userid")) == null) return Msg(-1);
+				JsonArray stars = new JsonArray(), phones = new JsonArray(), mine = new JsonArray();
+				foreach (JsonObject f in store.Table("friends"))
+					if (Str(f, "userid") == "star") stars.Add(f.DeepClone());
+					else if (Str(f, "userid") == F("userid")) phones.Add(f.DeepClone());
+				foreach (JsonObject k in Skins(store, F("userid")))
+					if (Str(k, "current") != "-1")
+						mine.Add(new JsonObject { ["id"] = "", ["skinid"] = Str(k, "id"), ["fuserid"] = F("userid"), ["fskinid"] = Str(k, "id"), ["status"] = "1",
+							["name"] = Str(k, "nick"), ["qq"] = "", ["phone"] = "", ["addtime"] = "" });
+				return new JsonObject { ["msg"] = 1, ["starfriends"] = OrEmpty(stars), ["phonefriends"] = OrEmpty(phones), ["qqfriends"] = "", ["myskins"] = OrEmpty(mine) };
+			case "friend/getAddFriendList":
+				if (store.Find("users", u => Str(u, "id") == F("userid")) == null) return Msg(-1);
+				JsonArray phonelist = new JsonArray();
+				foreach (string phone in F("phonelist").Split(',', StringSplitOptions.RemoveEmptyEntries))
+					phonelist.Add(new JsonObject { ["phone"] = phone, ["status"] = FriendOf(store, F("userid"), "phone", phone) == null ? "0" : "2" });
+				return new JsonObject { ["msg"] = 1, ["phonelist"] = OrEmpty(phonelist) };
+			case "friend/judgePhoneFriend":
+				user = store.Find("users", u => Str(u, "id") == F("userid"));
+				if (user == null) return Msg(-1);
+				if (!Regex.IsMatch(F("phone"), "^\\d{11}$")) return Msg(-4);
+				if (FriendOf(store, F("userid"), "phone", F("phone")) != null) return Msg(-5);
+				JsonObject other = store.Find("users", u => u != user && Str(u, "phone") == F("phone"));
+				skin = other == null ? null : Skins(store, Str(other, "id")).FirstOrDefault(k => Str(k, "current") == "1");
+				if (skin == null) return new JsonObject { ["msg"] = 1, ["status"] = "0", ["friendid"] = "" };
+				return new JsonObject { ["msg"] = 1, ["status"] = "1", ["friendid"] = NewFriend(store, F("userid"), form, "phone", Str(skin, "id"), Str(other, "id"), "1") };
+			case "friend/addPhoneFriendSkin":
+			case "friend/addQQFriendSkin":
+				string by = action == "friend/addQQFriendSkin" ? "qq" : "phone";
+				if (store.Find("users", u => Str(u, "id") == F("userid")) == null) return Msg(-1);
+				if (by == "phone" ? !Regex.IsMatch(F("phone"), "^\\d{11}$") : F("qq") == string.Empty) return Msg(by == "phone" ? -4 : -2);
+				if (FriendOf(store, F("userid"), by, F(by)) != null) return Msg(by == "phone" ? -5 : -3);
+				skin = new JsonObject { ["id"] = store.NextId("skins").ToString(), ["userid"] = "", ["current"] = "0", ["nick"] = F("name"), ["version"] = "1" };
+				store.Table("skins").Add(skin);
+				SkinSaved(store, skin, form);
+				return new JsonObject { ["msg"] = 1, ["friendid"] = NewFriend(store, F("userid"), form, by, Str(skin, "id"), "", "0"), ["skinid"] = Str(skin, "id") };
+			case "friend/saveFriendSkin":
+				JsonObject friend = store.Find("friends", f => Str(f, "id") == F("friendid"));
+				if (friend == null) return Msg(-7);
+				skin = store.Find("skins", k => Str(k, "id") == F("skinid") && Str(friend, "skinid") == F("skinid"));
+				if (skin == null) return Msg(-6);
+				skin["version"] = (int.Parse(Str(skin, "version")) + 1).ToString();
+				SkinSaved(store, skin, form);
+				return Msg(1);
 			case "count/CountView":
 				JsonObject counts = (JsonObject)store.data["counts"];
 				string view = F("view");
@@ -115,6 +160,27 @@ public static class Api
 	}
 
 	public static JsonObject Msg(int msg) { return new JsonObject { ["msg"] = msg }; }
+
+	static JsonNode OrEmpty(JsonArray list) { return list.Count == 0 ? (JsonNode)"" : list; }
+
+	// the user's friend with that phone or qq
+	static JsonObject FriendOf(Store store, string userid, string by, string value)
+	{
+		return store.Find("friends", f => Str(f, "userid") == userid && Str(f, by) == value);
+	}
+	// a friend row: by phone or qq, with the skin shown for the friend (status "1": the friend's own, "0": one the user made)
+	static string NewFriend(Store store, string userid, Dictionary<string, string> form, string by, string skinid, string fuserid, string status)
+	{
+		string id = store.NextId("friends").ToString();
+		store.Table("friends").Add(new JsonObject
+		{
+			["id"] = id, ["userid"] = userid, ["skinid"] = skinid, ["fuserid"] = fuserid, ["fskinid"] = skinid, ["status"] = status,
+			["name"] = form.TryGetValue("name", out string name) ? name : "", ["qq"] = by == "qq" ? form["qq"] : "", ["phone"] = by == "phone" ? form["phone"] : "",
+			["addtime"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"),
+		});
+		store.Save();
+		return id;
+	}
 
 	// a user's skins: the character library's slots, a deleted one kept with current "-1" until it is reused
 	static List<JsonObject> Skins(Store store, string userid)

@@ -1,0 +1,107 @@
+using System.IO;
+using Xunit;
+
+// The friends from the main screen: the list and its search, adding from the contacts, a friend's avatar,
+// summoning a friend into AR, inviting a QQ friend.
+public class FriendTests
+{
+	const string user = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}]}";
+
+	static string Run(App app, params string[] commands)
+	{
+		Directory.CreateDirectory(app.DataPath);
+		File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
+		string[] all = new string[commands.Length + 6];
+		new[] { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "click MainPanel/FriendBtn", "wait OnGetFriendListSucc", "frames 30" }.CopyTo(all, 0);
+		commands.CopyTo(all, 6);
+		return app.Run("AppMain", all);
+	}
+
+	static string Last(string output, string mark) { return output.Substring(output.LastIndexOf(mark)); }
+
+	[Fact]
+	public void TheListShowsTheStarsWithTheirHeadsAndTheSearchFiltersByName()
+	{
+		using (App app = new App(user))
+		{
+			string output = Run(app, "screen", "type FriendListPanel/searchInput 偶", "frames 5", "screen");
+			string list = output.Substring(output.IndexOf("panel FriendListPanel"));
+			Assert.Contains("label FriendListPanel/friendTable/FriendItemGroup/titleNameTf: 明星好友:\n  label FriendListPanel/friendTable/FriendItemGroup/numTf: 2人\n"
+				+ "  texture FriendListPanel/friendTable/FriendItem/face: 1x1\n", list);
+			Assert.Contains("txtName: 萌萌", list.Substring(0, list.IndexOf("panel", 1)));
+			string found = Last(output, "panel ");
+			Assert.Contains("numTf: 1人", found);
+			Assert.Contains("txtName: 偶偶", found);
+			Assert.DoesNotContain("萌萌", found);
+		}
+	}
+
+	[Fact]
+	public void AContactIsAddedWithAnAvatarMadeForItWhichCanBeEditedAfterwards()
+	{
+		using (App app = new App(user))
+		{
+			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "screen",
+				"click FriendAddPanel/friendTable/FriendItem/edit_btn#2", "wait OnJudgePhoneFriendSucc", "frames 10", "click PinchPanel/saveBtn", "wait OnSaveFaceImageSucc",
+				"frames 30", "click FriendAddPanel/backBtn", "wait OnGetFriendListSucc", "frames 40", "screen",
+				"click FriendListPanel/friendTable/FriendItem/nieren_btn", "wait OnGetSkinInfoByIdSucc", "frames 10", "click PinchPanel/tab_nv", "click PinchPanel/saveBtn",
+				"wait OnSaveFriendSkinSucc", "frames 5",
+				"click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "screen");
+			Assert.Contains("label FriendAddPanel/friendTable/FriendItem/txtName: d", output);
+			Assert.Contains("ShowAlertMsg--------------给好友捏一个角色吧", output);
+			Assert.Contains("Caller:friend/addPhoneFriendSkin", output);
+			string list = output.Substring(output.IndexOf("panel FriendListPanel", output.IndexOf("OnSaveFaceImageSucc")));
+			Assert.Contains("titleNameTf: 手机好友:\n  label FriendListPanel/friendTable/FriendItemGroup/numTf: 1人\n  texture FriendListPanel/friendTable/FriendItem/face: 99x100\n", list);
+			Assert.Contains("button FriendListPanel/friendTable/FriendItem/nieren_btn\n  label FriendListPanel/friendTable/FriendItem/txtName: b", list);
+			Assert.Contains("Caller:friend/saveFriendSkin", output);
+			string data = File.ReadAllText(Path.Combine(app.ServerData, "data.json"));
+			Assert.Contains("\"nick\": \"b\",\n      \"version\": \"2\",\n      \"sex\": \"nv\"", data.Replace("\r", ""));
+			Assert.Contains("{\"phone\":\"14725836914\",\"status\":\"2\"}", output);
+			Assert.Equal(3, Last(output, "panel ").Split("edit_btn").Length - 1);
+		}
+	}
+
+	[Fact]
+	public void AContactWhoIsAUserWithASkinIsAddedWithTheirOwnAvatar()
+	{
+		string data = user.Replace("}]}", "},{\"id\":\"6\",\"nickname\":\"Bo\",\"password\":\"x\",\"qq\":\"\",\"phone\":\"12345678912\",\"deviceid\":\"e\",\"email\":\"\"}],"
+			+ "\"skins\":[{\"id\":\"9\",\"userid\":\"6\",\"current\":\"1\",\"nick\":\"bo\",\"version\":\"1\",\"sex\":\"nan\",\"toufa_nan\":\"1002\",\"toufa_nv\":\"1001\",\"tou\":\"1001\","
+			+ "\"meimao\":\"1001\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1001\",\"yanjing\":\"1001\",\"zui\":\"1001\",\"toufa_color\":\"1001\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1001\","
+			+ "\"toushi\":\"null\",\"glass\":\"null\",\"huzi\":\"null\",\"maozi\":\"null\",\"bizi\":\"1001\"}]}");
+		using (App app = new App(data))
+		{
+			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30",
+				"click FriendAddPanel/friendTable/FriendItem/edit_btn", "wait OnJudgePhoneFriendSucc", "frames 30", "screen");
+			Assert.Contains("ShowAlertMsg--------------加好友成功，查看好友角色吧", output);
+			string list = Last(output, "panel ");
+			Assert.StartsWith("panel FriendListPanel", list);
+			Assert.Contains("titleNameTf: 手机好友:", list);
+			Assert.DoesNotContain("nieren_btn", list);
+			Assert.Contains("txtName: a", list);
+		}
+	}
+
+	[Fact]
+	public void SummoningAStarShowsItsAvatarInARWithItsName()
+	{
+		using (App app = new App(user))
+		{
+			string output = Run(app, "click FriendListPanel/friendTable/FriendItem/zh_btn", "wait Vuforia focus", "send targetList_1 Found", "frames 3", "screen");
+			string ar = Last(output, "panel ");
+			Assert.StartsWith("panel ARPanel", ar);
+			Assert.Contains("avatar AppMain/AR/targetList_1/avatarObject/Avatar: id=1 sex=nv toufa_nan=1002", ar);
+			Assert.Contains("text AppMain/AR/nameMask/tf: 萌萌", ar);
+		}
+	}
+
+	[Fact]
+	public void InvitingAQQFriendWithoutQQBoundOpensTheSettings()
+	{
+		using (App app = new App(user))
+		{
+			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "click FriendAddPanel/QQBtn",
+				"click FriendAddPanel/addQQBtn", "frames 10", "screen");
+			Assert.StartsWith("panel SetMainPanel", Last(output, "panel "));
+		}
+	}
+}
