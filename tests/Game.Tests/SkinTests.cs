@@ -40,10 +40,10 @@ public class SkinTests
 			Assert.DoesNotContain("CreateSkinBtn", main);
 			Assert.Contains("object MainPanel/NewB2", main);
 			Assert.Contains("  part huzi: huzi_1001\n", main);
-			Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(app.ServerData, "uploads", "face", "face_1.jpg"))[0..4]);
+			Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(app.ServerData, "uploads", "face", "face_3.jpg"))[0..4]);
 
 			output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "frames 5", "screen");
-			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=1 sex=nv toufa_nan=1001 toufa_nv=1002", output);
+			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=3 sex=nv toufa_nan=1001 toufa_nv=1002", output);
 			Assert.Contains("toufa_color=1002", output);
 		}
 	}
@@ -116,7 +116,7 @@ public class SkinTests
 			Assert.Contains("input CharacterPanel/elementList_1/nameTf: Hero", two);
 			Assert.Contains("texture CharacterPanel/elementList_2/avatarTexture", two);
 			string main = output.Substring(output.IndexOf("OnSetCurrentSkinSucc"));
-			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=2 sex=nv", main.Substring(main.IndexOf("panel MainPanel")));
+			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=4 sex=nv", main.Substring(main.IndexOf("panel MainPanel")));
 			string deleted = Last(output, "panel ");
 			Assert.Contains("button CharacterPanel/elementList_1/create_btn", deleted);
 			Assert.Contains("toggle CharacterPanel/elementList_2: on", deleted);
