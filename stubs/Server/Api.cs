@@ -148,6 +148,24 @@ public static class Api
 				skin["version"] = (int.Parse(Str(skin, "version")) + 1).ToString();
 				SkinSaved(store, skin, form);
 				return Msg(1);
+			case "card/getCardInfoByUserId":
+				if (store.Find("users", u => Str(u, "id") == F("userid")) == null) return Msg(-1);
+				JsonObject own = store.Find("cards", c => Str(c, "userid") == F("userid"));
+				return new JsonObject { ["msg"] = 1, ["result"] = own == null ? (JsonNode)"" : own.DeepClone() };
+			case "card/getCardInfoById":
+				JsonObject card = store.Find("cards", c => Str(c, "id") == F("id"));
+				return card == null ? Msg(-2) : new JsonObject { ["msg"] = 1, ["result"] = card.DeepClone() };
+			case "card/saveCardInfo":
+				if (store.Find("users", u => Str(u, "id") == F("userid")) == null) return Msg(-1);
+				card = store.Find("cards", c => Str(c, "userid") == F("userid"));
+				if (card == null)
+				{
+					card = new JsonObject { ["id"] = store.NextId("cards").ToString(), ["userid"] = F("userid") };
+					store.Table("cards").Add(card);
+				}
+				foreach (string f in new[] { "name", "nickname", "phone", "address", "style", "color", "pattern" }) card[f] = F(f);
+				store.Save();
+				return new JsonObject { ["msg"] = 1, ["result"] = Str(card, "id") };
 			case "count/CountView":
 				JsonObject counts = (JsonObject)store.data["counts"];
 				string view = F("view");

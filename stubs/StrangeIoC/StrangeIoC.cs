@@ -211,6 +211,9 @@ namespace strange.extensions.mediation.impl
 			if (registeredWithContext) return;
 			strange.extensions.context.impl.Context context = strange.extensions.context.impl.Context.Of(this);
 			if (context == null) return;
+			// the views this one holds register first: a panel's mediator may call into them
+			foreach (View inner in GetComponentsInChildren<View>())
+				if (inner != this) inner.Start();
 			registeredWithContext = true;
 			context.mediationBinder.Register(this);
 		}

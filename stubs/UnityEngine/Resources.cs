@@ -89,20 +89,14 @@ namespace UnityEngine
 
 		// a blank placeholder: the components, and each null public field of GameObject or component
 		// type filled with a child named after the field, carrying that component
-		// (only the fields named in onlyFields, where given; fieldTypes: field=Type,Type for more components on a field's child)
+		// (only the fields named in onlyFields, where given; fieldTypes: what the manifest says of the fields)
 		public static GameObject Build(string name, Type[] components, string[] onlyFields = null, string[] fieldTypes = null)
 		{
 			GameObject go = new GameObject(name) { placeholder = true };
 			foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
-			Dictionary<string, Type[]> carried = new Dictionary<string, Type[]>();
-			Dictionary<string, int> counts = new Dictionary<string, int>();
-			foreach (string spec in fieldTypes ?? new string[0])
-			{
-				string[] field = spec.Split('=')[0].Split('*');
-				carried[field[0]] = FindTypes(spec.Split('=')[1].Split(','));
-				if (field.Length > 1) counts[field[0]] = int.Parse(field[1]);
-			}
-			foreach (Component c in go.components.ToArray()) Fill(c, 0, onlyFields, carried, counts);
+			Specs specs = new Specs(fieldTypes);
+			foreach (Component c in go.components.ToArray()) Fill(c, 0, specs, string.Empty, onlyFields);
+			foreach (KeyValuePair<string, string> r in specs.refs) Point(go, r.Key, r.Value);
 			return go;
 		}
 		// a scene root: built whole, then woken as a loaded scene is; fields: the ones the scene fills,
@@ -113,23 +107,45 @@ namespace UnityEngine
 			string[] specs = Array.FindAll(fields, f => f.Contains("="));
 			return GameObject.Building(true, () => Build(name, components, names, specs)).Clone(null);
 		}
-		static void Fill(Component c, int depth, string[] onlyFields = null, Dictionary<string, Type[]> carried = null, Dictionary<string, int> counts = null)
+
+		// what the manifest says of a prefab's fields: field=Type,Type (more components on the field's child),
+		// field*N=Type,Type (a list of N children, field_1 to field_N), a.b=... (field b of what field a's child
+		// carries), field=@other or field=@ (the field holds the object of another field, or the root)
+		class Specs
+		{
+			public readonly Dictionary<string, Type[]> carried = new Dictionary<string, Type[]>();
+			public readonly Dictionary<string, int> counts = new Dictionary<string, int>();
+			public readonly Dictionary<string, string> refs = new Dictionary<string, string>();
+			public Specs(string[] specs)
+			{
+				foreach (string spec in specs ?? new string[0])
+				{
+					string[] halves = spec.Split('=');
+					string[] field = halves[0].Split('*');
+					if (halves[1].StartsWith("@")) refs[field[0]] = halves[1].Substring(1);
+					else carried[field[0]] = FindTypes(halves[1].Split(','));
+					if (field.Length > 1) counts[field[0]] = int.Parse(field[1]);
+				}
+			}
+		}
+
+		static void Fill(Component c, int depth, Specs specs, string prefix, string[] onlyFields = null)
 		{
 			if (depth > 3 || c is Transform || c.GetType().Assembly == typeof(GameObject).Assembly) return;
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				if (f.GetValue(c) != null || (onlyFields != null && Array.IndexOf(onlyFields, f.Name) < 0)) continue;
+				string key = prefix + f.Name;
+				if (f.GetValue(c) != null || (onlyFields != null && Array.IndexOf(onlyFields, f.Name) < 0) || specs.refs.ContainsKey(key)) continue;
 				bool isGo = f.FieldType == typeof(GameObject);
-				// a list of objects the prefab holds (field*N=Type,Type): N children named field_1 to field_N,
-				// each carrying those components
-				if (f.FieldType == typeof(GameObject[]) && carried != null && carried.TryGetValue(f.Name, out Type[] listed))
+				specs.carried.TryGetValue(key, out Type[] types);
+				if (f.FieldType == typeof(GameObject[]) && types != null)
 				{
-					GameObject[] items = new GameObject[counts != null && counts.TryGetValue(f.Name, out int n) ? n : 1];
+					GameObject[] items = new GameObject[specs.counts.TryGetValue(key, out int n) ? n : 1];
 					for (int i = 0; i < items.Length; i++)
 					{
 						items[i] = new GameObject(f.Name + "_" + (i + 1)) { placeholder = true };
 						items[i].transform.parent = c.transform;
-						foreach (Type t in listed) Fill(items[i].AddComponent(t), depth + 1);
+						foreach (Type t in types) Fill(items[i].AddComponent(t), depth + 1, specs, key + ".");
 					}
 					f.SetValue(c, items);
 					continue;
@@ -139,18 +155,27 @@ namespace UnityEngine
 				if (typeof(strange.extensions.mediation.impl.View).IsAssignableFrom(f.FieldType)) continue;
 				GameObject child = new GameObject(f.Name) { placeholder = true };
 				child.transform.parent = c.transform;
-				if (isGo)
+				if (isGo) f.SetValue(c, child);
+				else
 				{
-					f.SetValue(c, child);
-					if (carried != null && carried.TryGetValue(f.Name, out Type[] types))
-						foreach (Type t in types) Fill(child.AddComponent(t), depth + 1);
-					continue;
+					Component added = child.AddComponent(f.FieldType);
+					f.SetValue(c, added);
+					if (!(f.FieldType == c.GetType())) Fill(added, depth + 1, specs, key + ".");
 				}
-				Component added = child.AddComponent(f.FieldType);
-				f.SetValue(c, added);
-				if (!(f.FieldType == c.GetType())) Fill(added, depth + 1);
-				if (carried != null && carried.TryGetValue(f.Name, out Type[] more))
-					foreach (Type t in more) Fill(child.AddComponent(t), depth + 1);
+				foreach (Type t in types ?? new Type[0]) Fill(child.AddComponent(t), depth + 1, specs, key + ".");
+			}
+		}
+
+		// a field that holds another object of the prefab: path a.b is field b of field a's child
+		static void Point(GameObject root, string path, string target)
+		{
+			int dot = path.LastIndexOf('.');
+			Transform owner = dot < 0 ? root.transform : root.transform.Find(path.Substring(0, dot).Replace('.', '/'));
+			GameObject to = target == string.Empty ? root : root.transform.Find(target.Replace('.', '/')).gameObject;
+			foreach (Component c in owner.gameObject.components)
+			{
+				FieldInfo f = c.GetType().GetField(path.Substring(dot + 1));
+				if (f != null) f.SetValue(c, f.FieldType == typeof(GameObject) ? to : (object)to.GetComponent(f.FieldType));
 			}
 		}
 	}
