@@ -41,8 +41,8 @@ public class UIEventListener : MonoBehaviour
 	public VoidDelegate onClick;
 	public static UIEventListener Get(GameObject go)
 	{
-		UIEventListener listener = go.GetComponent<UIEventListener>();
-		return listener ?? go.AddComponent<UIEventListener>();
+		// added at run time, after the prefab's own components
+		return go.TryGetComponent(out UIEventListener listener) ? listener : go.AddComponent<UIEventListener>();
 	}
 	void OnClick() { if (onClick != null) onClick(gameObject); }
 }
@@ -67,7 +67,8 @@ public static class NGUITools
 
 public class UICamera : MonoBehaviour
 {
-	public static Camera currentCamera;
+	// the camera the UI's events come through: every camera of the stand-in projects alike
+	public static Camera currentCamera { get { return Camera.main; } }
 }
 
 public class UIRoot : MonoBehaviour

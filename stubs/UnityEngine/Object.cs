@@ -140,7 +140,14 @@ namespace UnityEngine
 		{
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			if (placeholder && !destroyed && type.Assembly == typeof(GameObject).Assembly && !type.IsAbstract
-				&& typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
+				&& typeof(Component).IsAssignableFrom(type))
+			{
+				// the prefab's own component: before those the code added at run time
+				Component c = AddComponent(type);
+				components.Remove(c);
+				components.Insert(1, c);
+				return c;
+			}
 			return null;
 		}
 		public bool TryGetComponent<T>(out T component)
