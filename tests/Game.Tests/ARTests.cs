@@ -65,14 +65,17 @@ public class ARTests
 	{
 		using (App app = new App(data))
 		{
-			string output = Run(app, "send targetList_1 Found", "click ARPanel/ShotBtn", "frames 10", "screen");
+			string filtered = Path.Combine(app.folder, "filtered.png");
+			File.WriteAllBytes(filtered, new UnityEngine.Texture2D(32, 16).EncodeToPNG());
+			string output = Run(app, "send targetList_1 Found", "click ARPanel/ShotBtn", "frames 10", "screen", "click SaveSharePanel/texture",
+				"send AppMain FilterImageSucc " + filtered, "frames 5", "screen");
 			string[] shots = Directory.GetFiles(Path.Combine(app.folder, "cache", "shot"), "*.png");
 			Assert.Single(shots);
 			byte[] png = File.ReadAllBytes(shots[0]);
 			Assert.Equal(new byte[] { 137, 80, 78, 71 }, png[0..4]);
-			string panel = After(output, "panel ");
-			Assert.StartsWith("panel SaveSharePanel", panel);
+			string panel = output.Substring(output.IndexOf("panel SaveSharePanel"));
 			Assert.Contains("texture SaveSharePanel/texture/texture: 640x836", panel);
+			Assert.Contains("texture SaveSharePanel/texture/texture: 32x16", After(output, "panel "));
 		}
 	}
 }

@@ -95,6 +95,20 @@ public class FriendTests
 	}
 
 	[Fact]
+	public void APhotoWithAFriendPutsTheFriendIntoTheSecondSlotOfTheTwoPersonTemplates()
+	{
+		using (App app = new App(user))
+		{
+			string output = Run(app, "click FriendListPanel/friendTable/FriendItem/hd_btn#2", "wait OnGetSkinInfoByIdSucc", "frames 40", "screen");
+			string photo = Last(output, "panel ");
+			Assert.StartsWith("panel MoePhotoPanel", photo);
+			Assert.Contains("toggle MoePhotoPanel/photoPanel/HuDongTab: on", photo);
+			Assert.Contains("label MoePhotoPanel/photoPanel/avatar2Btn/Label: 偶偶", photo);
+			Assert.Contains("avatar AppMain/MoePhotoFactory/avatar2GO: id=2 sex=nan", photo);
+		}
+	}
+
+	[Fact]
 	public void InvitingAQQFriendWithoutQQBoundOpensTheSettings()
 	{
 		using (App app = new App(user))
