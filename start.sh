@@ -11,4 +11,6 @@ server=$!
 trap 'kill $server 2>/dev/null' EXIT
 for i in $(seq 50); do (echo >/dev/tcp/127.0.0.1/"$port") 2>/dev/null && break; sleep 0.1; done
 export http_proxy=http://127.0.0.1:$port no_proxy=
+# the editor project folders the tools save their thumbnails into
+mkdir -p "${UNITY_DATA_PATH:-Data}/Photo" "${UNITY_DATA_PATH:-Data}/Animation"
 dotnet stubs/Player/bin/Debug/net10.0/Player.dll "${1:-AppMain}"

@@ -110,18 +110,22 @@ namespace UnityEngine
 
 		// what the manifest says of a prefab's fields: field=Type,Type (more components on the field's child),
 		// field*N=Type,Type (a list of N children, field_1 to field_N), a.b=... (field b of what field a's child
-		// carries), field=@other or field=@ (the field holds the object of another field, or the root)
+		// carries), field=@other or field=@ (the field holds the object of another field, or the root),
+		// field>name=... (the field's child is named so, not after the field)
 		class Specs
 		{
 			public readonly Dictionary<string, Type[]> carried = new Dictionary<string, Type[]>();
 			public readonly Dictionary<string, int> counts = new Dictionary<string, int>();
 			public readonly Dictionary<string, string> refs = new Dictionary<string, string>();
+			public readonly Dictionary<string, string> names = new Dictionary<string, string>();
 			public Specs(string[] specs)
 			{
 				foreach (string spec in specs ?? new string[0])
 				{
 					string[] halves = spec.Split('=');
-					string[] field = halves[0].Split('*');
+					string[] named = halves[0].Split('>');
+					string[] field = named[0].Split('*');
+					if (named.Length > 1) names[field[0]] = named[1];
 					if (halves[1].StartsWith("@")) refs[field[0]] = halves[1].Substring(1);
 					else carried[field[0]] = FindTypes(halves[1].Split(','));
 					if (field.Length > 1) counts[field[0]] = int.Parse(field[1]);
@@ -153,7 +157,7 @@ namespace UnityEngine
 				if (!isGo && (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract)) continue;
 				// a view is a panel of its own, set into such a field at run time: no prefab holds one
 				if (typeof(strange.extensions.mediation.impl.View).IsAssignableFrom(f.FieldType)) continue;
-				GameObject child = new GameObject(f.Name) { placeholder = true };
+				GameObject child = new GameObject(specs.names.TryGetValue(key, out string named) ? named : f.Name) { placeholder = true };
 				child.transform.parent = c.transform;
 				if (isGo) f.SetValue(c, child);
 				else

@@ -189,7 +189,7 @@ public class MoePhotoToolMain : MonoBehaviour {
 				str += vo.objectionable + "\r";
 			}
 			
-			SaveFile(Application.streamingAssetsPath + "/version/config/photoInfo.csv", str);
+			SaveFile(Application.dataPath + "/version/config/photoInfo.csv", str);
 		}
 	}
 	
@@ -295,7 +295,7 @@ public class MoePhotoToolMain : MonoBehaviour {
 			str += vo.objectionable + "\r";
 		}
 		
-		SaveFile(Application.streamingAssetsPath + "/version/config/photoInfo.csv", str);
+		SaveFile(Application.dataPath + "/version/config/photoInfo.csv", str);
 	}
 	
 	

@@ -100,7 +100,7 @@ public class AnimationToolMain : MonoBehaviour
                 info += vo.objectionable + "\r";
             }
 
-            SaveFile(Application.streamingAssetsPath + "/version/config/animationInfo.csv", info);
+            SaveFile(Application.dataPath + "/version/config/animationInfo.csv", info);
         }
     }
 
@@ -189,7 +189,7 @@ public class AnimationToolMain : MonoBehaviour
             info += vo.objectionable + "\r";
         }
 
-        SaveFile(Application.streamingAssetsPath + "/version/config/animationInfo.csv", info);
+        SaveFile(Application.dataPath + "/version/config/animationInfo.csv", info);
 
     }
 
