@@ -69,7 +69,8 @@ public static class Player
 			string[] names = halves[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if (names.Length == 0 || names[0] != root) continue;
 			string[] fields = halves[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			return Resources.BuildScene(root, Resources.FindTypes(names[1..]), fields);
+			string[] objects = halves.Length > 2 ? halves[2].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+			return Resources.BuildScene(root, Resources.FindTypes(names[1..]), fields, objects);
 		}
 		throw new ArgumentException("no scene root " + root);
 	}

@@ -90,39 +90,57 @@ namespace UnityEngine
 		// a blank placeholder: the components, and each null public field of GameObject or component
 		// type filled with a child named after the field, carrying that component
 		// (only the fields named in onlyFields, where given; fieldTypes: what the manifest says of the fields)
-		public static GameObject Build(string name, Type[] components, string[] onlyFields = null, string[] fieldTypes = null)
+		public static GameObject Build(string name, Type[] components, string[] onlyFields = null, string[] fieldTypes = null, string[] objects = null)
 		{
 			GameObject go = new GameObject(name) { placeholder = true };
 			foreach (Type t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
 			Specs specs = new Specs(fieldTypes);
 			foreach (Component c in go.components.ToArray()) Fill(c, 0, specs, string.Empty, onlyFields);
+			// a scene's objects that no field holds: [parent/]Name=Type,Type, children of the root or of the object
+			// at that path (their fields as Name.field)
+			foreach (string o in objects ?? new string[0])
+			{
+				string path = o.Split('=')[0];
+				GameObject child = new GameObject(path.Substring(path.LastIndexOf('/') + 1)) { placeholder = true };
+				child.transform.parent = path.Contains("/") ? go.transform.Find(path.Substring(0, path.LastIndexOf('/'))) : go.transform;
+				foreach (Type t in FindTypes(o.Split('=')[1].Split(','))) Fill(child.AddComponent(t), 1, specs, child.name + ".");
+			}
 			foreach (KeyValuePair<string, string> r in specs.refs) Point(go, r.Key, r.Value);
+			foreach (KeyValuePair<string, string> v in specs.values)
+			{
+				Component c = go.GetComponent(FindTypes(new[] { v.Key.Split(':')[0] })[0]);
+				FieldInfo f = c.GetType().GetField(v.Key.Split(':')[1]);
+				f.SetValue(c, Convert.ChangeType(v.Value, f.FieldType));
+			}
 			return go;
 		}
 		// a scene root: built whole, then woken as a loaded scene is; fields: the ones the scene fills,
-		// each as name or name=Type,Type
-		public static GameObject BuildScene(string name, Type[] components, string[] fields)
+		// each as name or name=Type,Type; objects: the scene's objects that no field holds
+		public static GameObject BuildScene(string name, Type[] components, string[] fields, string[] objects)
 		{
 			string[] names = Array.ConvertAll(fields, f => f.Split('=')[0]);
 			string[] specs = Array.FindAll(fields, f => f.Contains("="));
-			return GameObject.Building(true, () => Build(name, components, names, specs)).Clone(null);
+			return GameObject.Building(true, () => Build(name, components, names, specs, objects)).Clone(null);
 		}
 
 		// what the manifest says of a prefab's fields: field=Type,Type (more components on the field's child),
 		// field*N=Type,Type (a list of N children, field_1 to field_N), a.b=... (field b of what field a's child
 		// carries), field=@other or field=@ (the field holds the object of another field, or the root),
-		// field>name=... (the field's child is named so, not after the field)
+		// field>name=... (the field's child is named so, not after the field), Type:field=value (a value the
+		// root's component of that type holds)
 		class Specs
 		{
 			public readonly Dictionary<string, Type[]> carried = new Dictionary<string, Type[]>();
 			public readonly Dictionary<string, int> counts = new Dictionary<string, int>();
 			public readonly Dictionary<string, string> refs = new Dictionary<string, string>();
 			public readonly Dictionary<string, string> names = new Dictionary<string, string>();
+			public readonly Dictionary<string, string> values = new Dictionary<string, string>();
 			public Specs(string[] specs)
 			{
 				foreach (string spec in specs ?? new string[0])
 				{
 					string[] halves = spec.Split('=');
+					if (halves[0].Contains(':')) { values[halves[0]] = halves[1]; continue; }
 					string[] named = halves[0].Split('>');
 					string[] field = named[0].Split('*');
 					if (named.Length > 1) names[field[0]] = named[1];
