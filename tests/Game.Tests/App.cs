@@ -42,6 +42,9 @@ public sealed class App : IDisposable
 	// the player's whole output for these commands (it quits after the last one)
 	public string Run(string root, params string[] commands)
 	{
+		// as the start command: the editor folders the tools save their thumbnails into
+		Directory.CreateDirectory(Path.Combine(DataPath, "Photo"));
+		Directory.CreateDirectory(Path.Combine(DataPath, "Animation"));
 		Process player = Start("Player", root, new Dictionary<string, string>
 		{
 			["UNITY_DATA_PATH"] = DataPath,
