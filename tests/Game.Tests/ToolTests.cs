@@ -48,12 +48,15 @@ public class ToolTests
 			File.WriteAllBytes(Path.Combine(app.ServerData, "uploads", "face", "face_3.jpg"), new Texture2D(8, 8).EncodeToPNG());
 			string[] login = { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc" };
 			app.Run("AppMain", login);
-			string output = app.Run("MoePhotoToolMain", "frames 5", "click filePanel/saveBtn", "frames 3", "screen", "click filePanel/newBtn",
+			string output = app.Run("MoePhotoToolMain", "frames 5", "click photoListPanel/table/MoePhotoToolTextureElement#2", "frames 3", "screen",
+				"click filePanel/newBtn", "click filePanel/saveBtn", "frames 3", "screen", "click filePanel/newBtn",
 				"click actionListPanel/checkBox/table/MoePhotoToolElement#2", "click actionListPanel/table/MoePhotoToolElement#3", "click itemListPanel/table/MoePhotoToolElement#2",
 				"click bgListPanel/table/MoePhotoToolTextureElement#2", "click bgListPanel/table/MoePhotoToolTextureElement/check#1", "click bgListPanel/table/MoePhotoToolTextureElement/check#2",
 				"click filePanel/checkBox/table/MoePhotoToolSmallElement#2", "type filePanel/descTf 新照", "click expressionPanel/zuiTable/MoePhotoToolTextureElement#2",
 				"click infoPanel/meimaoDirection/up", "click avatarOptionPanel/show2CB", "click avatarOptionPanel/avatar_2", "click avatarOptionPanel/nvBtn",
 				"frames 3", "click filePanel/saveBtn", "frames 5", "screen");
+			Assert.Contains("input filePanel/stateTf: 已保存\n  input filePanel/idTf: 2\n  input filePanel/descTf: 双人照\n", output);
+			Assert.Contains("toggle avatarOptionPanel/show2CB: on", output);
 			Assert.Contains("input filePanel/stateTf: 未选择动作库（未保存）", output);
 			Assert.Contains("\n3,1002&2,1002,1002,0&0&0,1,01,3,1001&1002,1&1&1&1,&&1002&&&,center&center&center&up,1,", Config(app, "photoInfo.csv"));
 			Assert.Contains(",新照,\n", Config(app, "photoInfo.csv"));
