@@ -4,26 +4,15 @@ using Xunit;
 // The AR panel from the main screen: the own avatar on the marker, its actions and name tag, the AR photo.
 public class ARTests
 {
-	const string data = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}],\"skins\":[{\"id\":\"3\",\"userid\":\"5\",\"current\":\"1\","
-		+ "\"nick\":\"me\",\"sex\":\"nv\",\"toufa_nan\":\"1001\",\"toufa_nv\":\"1002\",\"tou\":\"1002\",\"meimao\":\"1001\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1002\",\"yanjing\":\"1002\","
-		+ "\"zui\":\"1001\",\"toufa_color\":\"1002\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1002\",\"toushi\":\"null\",\"glass\":\"1001\",\"huzi\":\"null\",\"maozi\":\"1002\",\"bizi\":\"1001\",\"version\":\"1\"}]}";
-
 	static string Run(App app, params string[] commands)
 	{
-		Directory.CreateDirectory(app.DataPath);
-		File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
-		string[] all = new string[commands.Length + 5];
-		new[] { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "click MainPanel/ARBtn", "wait Vuforia focus" }.CopyTo(all, 0);
-		commands.CopyTo(all, 5);
-		return app.Run("AppMain", all);
+		return app.LogIn(App.Then(new[] { "click MainPanel/ARBtn", "wait Vuforia focus" }, commands));
 	}
-
-	static string After(string output, string mark) { return output.Substring(output.LastIndexOf(mark)); }
 
 	[Fact]
 	public void TheMarkerPlacesTheOwnAvatarTheCameraSwitchesAndBackShowsTheMainAvatar()
 	{
-		using (App app = new App(data))
+		using (App app = new App(App.UserWithSkin))
 		{
 			string output = Run(app, "send targetList_1 Found", "frames 3", "screen", "click ARPanel/SwitchBtn", "send targetList_1 Lost", "frames 3", "screen",
 				"click ARPanel/BackBtn", "frames 10", "screen");
@@ -36,7 +25,7 @@ public class ARTests
 			Assert.Contains("object ARPanel/maskView", lost);
 			Assert.Contains("object ARPanel/selfTips", lost);
 			Assert.DoesNotContain("avatar AppMain/AR", lost);
-			string back = After(output, "Vuforia camera");
+			string back = App.Last(output, "Vuforia camera");
 			Assert.StartsWith("Vuforia camera CAMERA_BACK", back);
 			Assert.Contains("panel MainPanel", back);
 			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=3 sex=nv", back);
@@ -47,13 +36,13 @@ public class ARTests
 	[Fact]
 	public void AnActionPlaysOnTheARAvatarTheNoneItemStopsItAndTheNameTagHides()
 	{
-		using (App app = new App(data))
+		using (App app = new App(App.UserWithSkin))
 		{
 			string output = Run(app, "send targetList_1 Found", "click ARPanel/tabTable/ARActionElement#3", "frames 2", "screen",
 				"click ARPanel/tabTable/ARActionElement", "click ARPanel/nameTipsCb", "frames 2", "screen");
 			string playing = output.Substring(output.IndexOf("ActionManager -> PlayARAction ar_1002"));
 			Assert.Contains("  action ar_1002, speed 1\n", playing.Substring(0, playing.IndexOf("text AppMain/AR")));
-			string stopped = After(output, "panel ARPanel");
+			string stopped = App.Last(output, "panel ARPanel");
 			Assert.Contains("toggle ARPanel/nameTipsCb: off", stopped);
 			Assert.Contains("  action nv_daiji, speed 1\n", stopped);
 			Assert.DoesNotContain("text AppMain/AR/nameMask", stopped);
@@ -63,7 +52,7 @@ public class ARTests
 	[Fact]
 	public void AnARShotIsSavedAsAPngAndOpensTheSaveSharePanel()
 	{
-		using (App app = new App(data))
+		using (App app = new App(App.UserWithSkin))
 		{
 			string filtered = Path.Combine(app.folder, "filtered.png");
 			File.WriteAllBytes(filtered, new UnityEngine.Texture2D(32, 16).EncodeToPNG());
@@ -75,7 +64,7 @@ public class ARTests
 			Assert.Equal(new byte[] { 137, 80, 78, 71 }, png[0..4]);
 			string panel = output.Substring(output.IndexOf("panel SaveSharePanel"));
 			Assert.Contains("texture SaveSharePanel/texture/texture: 640x836", panel);
-			Assert.Contains("texture SaveSharePanel/texture/texture: 32x16", After(output, "panel "));
+			Assert.Contains("texture SaveSharePanel/texture/texture: 32x16", App.Last(output, "panel "));
 		}
 	}
 }

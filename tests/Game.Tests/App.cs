@@ -36,6 +36,34 @@ public sealed class App : IDisposable
 		throw new InvalidOperationException("the server stand-in did not start");
 	}
 
+	// the user the tests log in with (Ann, id 5), and the same user with her current skin (id 3, with its face)
+	public const string User = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}]}";
+	public const string UserWithSkin = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}],"
+		+ "\"skins\":[{\"id\":\"3\",\"userid\":\"5\",\"current\":\"1\",\"nick\":\"me\",\"sex\":\"nv\",\"toufa_nan\":\"1001\",\"toufa_nv\":\"1002\",\"tou\":\"1002\",\"meimao\":\"1001\","
+		+ "\"shenti_nan\":\"1001\",\"shenti_nv\":\"1002\",\"yanjing\":\"1002\",\"zui\":\"1001\",\"toufa_color\":\"1002\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1002\","
+		+ "\"toushi\":\"null\",\"glass\":\"1001\",\"huzi\":\"null\",\"maozi\":\"1002\",\"bizi\":\"1001\",\"version\":\"1\"}]}";
+
+	// the user's saved login (and the skin's face on the server), then the login and the commands
+	public string LogIn(params string[] commands)
+	{
+		Directory.CreateDirectory(DataPath);
+		File.WriteAllText(Path.Combine(DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
+		Directory.CreateDirectory(Path.Combine(ServerData, "uploads", "face"));
+		File.WriteAllBytes(Path.Combine(ServerData, "uploads", "face", "face_3.jpg"), new UnityEngine.Texture2D(64, 48).EncodeToPNG());
+		return Run("AppMain", Then(new[] { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc" }, commands));
+	}
+
+	public static string[] Then(string[] first, params string[] more)
+	{
+		string[] all = new string[first.Length + more.Length];
+		first.CopyTo(all, 0);
+		more.CopyTo(all, first.Length);
+		return all;
+	}
+
+	// the output from where the mark last stands
+	public static string Last(string output, string mark) { return output.Substring(output.LastIndexOf(mark)); }
+
 	public string ServerData { get { return Path.Combine(folder, "server"); } }
 	public string DataPath { get { return Path.Combine(folder, "data"); } }
 

@@ -5,31 +5,22 @@ using Xunit;
 // summoning a friend into AR, inviting a QQ friend.
 public class FriendTests
 {
-	const string user = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}]}";
-
 	static string Run(App app, params string[] commands)
 	{
-		Directory.CreateDirectory(app.DataPath);
-		File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
-		string[] all = new string[commands.Length + 6];
-		new[] { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "click MainPanel/FriendBtn", "wait OnGetFriendListSucc", "frames 30" }.CopyTo(all, 0);
-		commands.CopyTo(all, 6);
-		return app.Run("AppMain", all);
+		return app.LogIn(App.Then(new[] { "click MainPanel/FriendBtn", "wait OnGetFriendListSucc", "frames 30" }, commands));
 	}
-
-	static string Last(string output, string mark) { return output.Substring(output.LastIndexOf(mark)); }
 
 	[Fact]
 	public void TheListShowsTheStarsWithTheirHeadsAndTheSearchFiltersByName()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "screen", "type FriendListPanel/searchInput 偶", "frames 5", "screen");
 			string list = output.Substring(output.IndexOf("panel FriendListPanel"));
 			Assert.Contains("label FriendListPanel/friendTable/FriendItemGroup/titleNameTf: 明星好友:\n  label FriendListPanel/friendTable/FriendItemGroup/numTf: 2人\n"
 				+ "  texture FriendListPanel/friendTable/FriendItem/face: 1x1\n", list);
 			Assert.Contains("txtName: 萌萌", list.Substring(0, list.IndexOf("panel", 1)));
-			string found = Last(output, "panel ");
+			string found = App.Last(output, "panel ");
 			Assert.Contains("numTf: 1人", found);
 			Assert.Contains("txtName: 偶偶", found);
 			Assert.DoesNotContain("萌萌", found);
@@ -39,7 +30,7 @@ public class FriendTests
 	[Fact]
 	public void AContactIsAddedWithAnAvatarMadeForItWhichCanBeEditedAfterwards()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "screen",
 				"click FriendAddPanel/friendTable/FriendItem/edit_btn#2", "wait OnJudgePhoneFriendSucc", "frames 10", "click PinchPanel/saveBtn", "wait OnSaveFaceImageSucc",
@@ -57,14 +48,14 @@ public class FriendTests
 			string data = File.ReadAllText(Path.Combine(app.ServerData, "data.json"));
 			Assert.Contains("\"nick\": \"b\",\n      \"version\": \"2\",\n      \"sex\": \"nv\"", data.Replace("\r", ""));
 			Assert.Contains("{\"phone\":\"14725836914\",\"status\":\"2\"}", output);
-			Assert.Equal(3, Last(output, "panel ").Split("edit_btn").Length - 1);
+			Assert.Equal(3, App.Last(output, "panel ").Split("edit_btn").Length - 1);
 		}
 	}
 
 	[Fact]
 	public void AContactWhoIsAUserWithASkinIsAddedWithTheirOwnAvatar()
 	{
-		string data = user.Replace("}]}", "},{\"id\":\"6\",\"nickname\":\"Bo\",\"password\":\"x\",\"qq\":\"\",\"phone\":\"12345678912\",\"deviceid\":\"e\",\"email\":\"\"}],"
+		string data = App.User.Replace("}]}", "},{\"id\":\"6\",\"nickname\":\"Bo\",\"password\":\"x\",\"qq\":\"\",\"phone\":\"12345678912\",\"deviceid\":\"e\",\"email\":\"\"}],"
 			+ "\"skins\":[{\"id\":\"9\",\"userid\":\"6\",\"current\":\"1\",\"nick\":\"bo\",\"version\":\"1\",\"sex\":\"nan\",\"toufa_nan\":\"1002\",\"toufa_nv\":\"1001\",\"tou\":\"1001\","
 			+ "\"meimao\":\"1001\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1001\",\"yanjing\":\"1001\",\"zui\":\"1001\",\"toufa_color\":\"1001\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1001\","
 			+ "\"toushi\":\"null\",\"glass\":\"null\",\"huzi\":\"null\",\"maozi\":\"null\",\"bizi\":\"1001\"}]}");
@@ -73,7 +64,7 @@ public class FriendTests
 			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30",
 				"click FriendAddPanel/friendTable/FriendItem/edit_btn", "wait OnJudgePhoneFriendSucc", "frames 30", "screen");
 			Assert.Contains("ShowAlertMsg--------------加好友成功，查看好友角色吧", output);
-			string list = Last(output, "panel ");
+			string list = App.Last(output, "panel ");
 			Assert.StartsWith("panel FriendListPanel", list);
 			Assert.Contains("titleNameTf: 手机好友:", list);
 			Assert.DoesNotContain("nieren_btn", list);
@@ -84,10 +75,10 @@ public class FriendTests
 	[Fact]
 	public void SummoningAStarShowsItsAvatarInARWithItsName()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "click FriendListPanel/friendTable/FriendItem/zh_btn", "wait Vuforia focus", "send targetList_1 Found", "frames 3", "screen");
-			string ar = Last(output, "panel ");
+			string ar = App.Last(output, "panel ");
 			Assert.StartsWith("panel ARPanel", ar);
 			Assert.Contains("avatar AppMain/AR/targetList_1/avatarObject/Avatar: id=1 sex=nv toufa_nan=1002", ar);
 			Assert.Contains("text AppMain/AR/nameMask/tf: 萌萌", ar);
@@ -97,10 +88,10 @@ public class FriendTests
 	[Fact]
 	public void APhotoWithAFriendPutsTheFriendIntoTheSecondSlotOfTheTwoPersonTemplates()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "click FriendListPanel/friendTable/FriendItem/hd_btn#2", "wait OnGetSkinInfoByIdSucc", "frames 40", "screen");
-			string photo = Last(output, "panel ");
+			string photo = App.Last(output, "panel ");
 			Assert.StartsWith("panel MoePhotoPanel", photo);
 			Assert.Contains("toggle MoePhotoPanel/photoPanel/HuDongTab: on", photo);
 			Assert.Contains("label MoePhotoPanel/photoPanel/avatar2Btn/Label: 偶偶", photo);
@@ -111,11 +102,11 @@ public class FriendTests
 	[Fact]
 	public void InvitingAQQFriendWithoutQQBoundOpensTheSettings()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "click FriendAddPanel/QQBtn",
 				"click FriendAddPanel/addQQBtn", "frames 10", "screen");
-			Assert.StartsWith("panel SetMainPanel", Last(output, "panel "));
+			Assert.StartsWith("panel SetMainPanel", App.Last(output, "panel "));
 		}
 	}
 }

@@ -7,7 +7,7 @@ public class MainScreenTests
 	static readonly string[] register = { "frames 3", "click LoginPanel/btn3", "frames 3", "type PhoneRegPanel/phone me@example.com",
 		"type PhoneRegPanel/pwd 123", "type PhoneRegPanel/pwd2 123", "click PhoneRegPanel/sub_btn", "wait OnGetSetCountViewSucc", "frames 40" };
 
-	static string[] Then(params string[] more) { string[] all = new string[register.Length + more.Length]; register.CopyTo(all, 0); more.CopyTo(all, register.Length); return all; }
+	static string[] Then(params string[] more) { return App.Then(register, more); }
 
 	[Fact]
 	public void ANewUserSeesTheDefaultAvatarAndTheFirstGuideStep()
@@ -27,14 +27,9 @@ public class MainScreenTests
 	[Fact]
 	public void AUserWithASkinSeesItsPartsColoursAndOrnaments()
 	{
-		string data = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}],\"skins\":[{\"id\":\"3\",\"userid\":\"5\",\"current\":\"1\","
-			+ "\"nick\":\"me\",\"sex\":\"nv\",\"toufa_nan\":\"1001\",\"toufa_nv\":\"1002\",\"tou\":\"1002\",\"meimao\":\"1001\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1002\",\"yanjing\":\"1002\","
-			+ "\"zui\":\"1001\",\"toufa_color\":\"1002\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1002\",\"toushi\":\"null\",\"glass\":\"1001\",\"huzi\":\"null\",\"maozi\":\"1002\",\"bizi\":\"1001\",\"version\":\"1\"}]}";
-		using (App app = new App(data))
+		using (App app = new App(App.UserWithSkin))
 		{
-			Directory.CreateDirectory(app.DataPath);
-			File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
-			string output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "frames 5", "screen");
+			string output = app.LogIn("frames 5", "screen");
 			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=3 sex=nv", output);
 			Assert.Contains("  part toufa_nv: toufa_nv_1002\n    toufa_nv_1002: material 1002, texture toufa_nv_1002, colour RGBA(0.23529412, 0.23529412, 0.23529412, 1)\n", output);
 			Assert.Contains("  part glass: glass_1001\n", output);

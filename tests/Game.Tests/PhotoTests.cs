@@ -5,34 +5,15 @@ using Xunit;
 // card, the photo edit, saving and sharing; the avatar choice for a photo slot.
 public class PhotoTests
 {
-	const string data = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}],\"skins\":[{\"id\":\"3\",\"userid\":\"5\",\"current\":\"1\","
-		+ "\"nick\":\"me\",\"sex\":\"nv\",\"toufa_nan\":\"1001\",\"toufa_nv\":\"1002\",\"tou\":\"1002\",\"meimao\":\"1001\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1002\",\"yanjing\":\"1002\","
-		+ "\"zui\":\"1001\",\"toufa_color\":\"1002\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1002\",\"toushi\":\"null\",\"glass\":\"1001\",\"huzi\":\"null\",\"maozi\":\"1002\",\"bizi\":\"1001\",\"version\":\"1\"}]}";
-
-	static App Start()
-	{
-		App app = new App(data);
-		Directory.CreateDirectory(Path.Combine(app.ServerData, "uploads", "face"));
-		File.WriteAllBytes(Path.Combine(app.ServerData, "uploads", "face", "face_3.jpg"), new UnityEngine.Texture2D(64, 48).EncodeToPNG());
-		Directory.CreateDirectory(app.DataPath);
-		File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
-		return app;
-	}
-
 	static string Run(App app, params string[] commands)
 	{
-		string[] all = new string[commands.Length + 5];
-		new[] { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "click MainPanel/PhotoBtn", "wait OnGetSkinInfoByIdSucc" }.CopyTo(all, 0);
-		commands.CopyTo(all, 5);
-		return app.Run("AppMain", all);
+		return app.LogIn(App.Then(new[] { "click MainPanel/PhotoBtn", "wait OnGetSkinInfoByIdSucc" }, commands));
 	}
-
-	static string Last(string output, string mark) { return output.Substring(output.LastIndexOf(mark)); }
 
 	[Fact]
 	public void TheTemplatesAreDrawnWithTheOwnAvatarAndAStarAsTheSecond()
 	{
-		using (App app = Start())
+		using (App app = new App(App.UserWithSkin))
 		{
 			string output = Run(app, "frames 60", "screen", "click MoePhotoPanel/photoPanel/HuDongTab", "frames 40", "screen");
 			string single = output.Substring(output.IndexOf("panel MoePhotoPanel"));
@@ -41,7 +22,7 @@ public class PhotoTests
 				+ "  label MoePhotoPanel/photoPanel/Table/MoePhotoPhotoElement/Label: 单人照", single);
 			Assert.Contains("texture MoePhotoPanel/photoPanel/avatar1Btn: 64x48\n  button MoePhotoPanel/photoPanel/avatar1Btn\n  label MoePhotoPanel/photoPanel/avatar1Btn/Label: Ann", single);
 			Assert.Contains("label MoePhotoPanel/photoPanel/avatar2Btn/Label: 萌萌", single);
-			string both = Last(output, "panel MoePhotoPanel");
+			string both = App.Last(output, "panel MoePhotoPanel");
 			Assert.Contains("label MoePhotoPanel/photoPanel/Table/MoePhotoPhotoElement/Label: 双人照", both);
 			Assert.Contains("avatar AppMain/MoePhotoFactory/avatarGO: id=3 sex=nv", both);
 			Assert.Contains("avatar AppMain/MoePhotoFactory/avatar2GO: id=4 sex=nv toufa_nan=1002", both);
@@ -52,7 +33,7 @@ public class PhotoTests
 	[Fact]
 	public void TheAvatarChoiceSetsAFriendIntoTheSecondSlotAndTheSwapExchangesThem()
 	{
-		using (App app = Start())
+		using (App app = new App(App.UserWithSkin))
 		{
 			string output = Run(app, "frames 60", "click MoePhotoPanel/photoPanel/HuDongTab", "frames 20", "click MoePhotoPanel/photoPanel/avatar2Btn", "wait OnGetFriendListSucc",
 				"frames 10", "screen", "click AvatarChoicePanel/table/AvatarChoiceElement#3", "wait OnGetSkinInfoByIdSucc", "frames 30", "screen",
@@ -63,7 +44,7 @@ public class PhotoTests
 			string chosen = output.Substring(output.IndexOf("panel MoePhotoPanel", output.IndexOf("panel AvatarChoicePanel")));
 			Assert.Contains("label MoePhotoPanel/photoPanel/avatar2Btn/Label: 偶偶", chosen);
 			Assert.Contains("avatar AppMain/MoePhotoFactory/avatar2GO: id=5 sex=nan", chosen);
-			string swapped = Last(output, "panel MoePhotoPanel");
+			string swapped = App.Last(output, "panel MoePhotoPanel");
 			Assert.Contains("avatar AppMain/MoePhotoFactory/avatarGO: id=5 sex=nan", swapped);
 			Assert.Contains("avatar AppMain/MoePhotoFactory/avatar2GO: id=3 sex=nv", swapped);
 		}
@@ -72,7 +53,7 @@ public class PhotoTests
 	[Fact]
 	public void TheCardIsEditedSavedSharedAndReadBackAtTheNextStart()
 	{
-		using (App app = Start())
+		using (App app = new App(App.UserWithSkin))
 		{
 			string output = Run(app, "frames 60", "screen", "click MoePhotoPanel/cardEditBtn", "frames 5", "type MoePhotoPanel/cardEditPanel/infoNameTf 安",
 				"click MoePhotoPanel/cardEditPanel/infoNickBtn", "click MoePhotoPanel/cardEditPanel/infoAddressBtn#1", "click MoePhotoPanel/cardEditPanel/infoAddressBtn",
@@ -85,7 +66,7 @@ public class PhotoTests
 			Assert.Contains("sprite MoePhotoPanel/cardEditPanel/elementTable/CardEditElement/img: color_card_color_1002", edited);
 			Assert.Contains("texture MoePhotoPanel/cardGO/cardTexture: 98x98\n  label MoePhotoPanel/cardGO/nameLabel: 安\n  label MoePhotoPanel/cardGO/nickLabel: 小萌\n"
 				+ "  label MoePhotoPanel/cardGO/phoneLabel: 13800000000\n  label MoePhotoPanel/cardGO/addressLabel: 上海市浦东新区", edited);
-			Assert.StartsWith("panel SaveSharePanel\n  texture SaveSharePanel/card: 602x362", Last(output, "panel "));
+			Assert.StartsWith("panel SaveSharePanel\n  texture SaveSharePanel/card: 602x362", App.Last(output, "panel "));
 			Assert.Contains("\"style\": \"1002\",\n      \"color\": \"1002\"", File.ReadAllText(Path.Combine(app.ServerData, "data.json")).Replace("\r", ""));
 
 			output = Run(app, "frames 60", "screen");
@@ -96,7 +77,7 @@ public class PhotoTests
 	[Fact]
 	public void APhotoIsEditedForEitherAvatarThenSavedAndShared()
 	{
-		using (App app = Start())
+		using (App app = new App(App.UserWithSkin))
 		{
 			string output = Run(app, "frames 60", "click MoePhotoPanel/photoPanel/HuDongTab", "frames 40", "click MoePhotoPanel/photoPanel/Table/MoePhotoPhotoElement/EditBtn",
 				"frames 40", "screen", "click PhotoEditPanel/ElementTable/PhotoEditElement#6", "click PhotoEditPanel/orAvatar2CB",
@@ -115,10 +96,10 @@ public class PhotoTests
 			Assert.Contains("part yanjing_R: yanjing_1002_R\n    yanjing_1002_R: material 0001, texture yanjing_teshu_yanjing_1001", avatars[1]);
 			Assert.StartsWith("avatar2GO: id=4 sex=nv", avatars[2]);
 			Assert.Contains("part mianju: shi_mianju_0000\n    shi_mianju_0000: material , texture shi_mianju_mianju_1002", avatars[2]);
-			string swapped = Last(output, "panel PhotoEditPanel");
+			string swapped = App.Last(output, "panel PhotoEditPanel");
 			Assert.Contains("avatar AppMain/MoePhotoFactory/avatarGO: id=4 sex=nv", swapped);
 			Assert.Contains("avatar AppMain/MoePhotoFactory/avatar2GO: id=3 sex=nv", swapped);
-			string share = Last(output, "panel ");
+			string share = App.Last(output, "panel ");
 			Assert.StartsWith("panel SaveSharePanel", share);
 			Assert.Contains("label SaveSharePanel/photo/tf: 我们", share);
 			Assert.Single(Directory.GetFiles(Path.Combine(app.folder, "cache", "shot"), "*.png"));

@@ -4,22 +4,12 @@ using Xunit;
 // The settings panel from the main screen: nickname, phone binding, about us, clearing the cache, logging out.
 public class SettingsTests
 {
-	const string user = "{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}]}";
-
-	static string Run(App app, params string[] commands)
-	{
-		Directory.CreateDirectory(app.DataPath);
-		File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
-		string[] all = new string[commands.Length + 4];
-		new[] { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "click MainPanel/optionBtn" }.CopyTo(all, 0);
-		commands.CopyTo(all, 4);
-		return app.Run("AppMain", all);
-	}
+	static string Run(App app, params string[] commands) { return app.LogIn(App.Then(new[] { "click MainPanel/optionBtn" }, commands)); }
 
 	[Fact]
 	public void ThePanelShowsTheUserAndANewNicknameReachesItAndTheMainPanel()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "wait OnGetSetCountViewSucc", "screen", "click SetMainPanel/modifyNameBtn", "frames 5",
 				"type SetModifyNamePanel/txtNickName Kiki", "click SetModifyNamePanel/submitBtn", "wait OnModifyNickNameSucc:", "frames 5", "screen",
@@ -37,7 +27,7 @@ public class SettingsTests
 	[Fact]
 	public void BindingAPhoneRefusesAWrongNumberThenBindsAndAboutUsOpens()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "frames 10", "click SetMainPanel/phoneBtn", "frames 5", "type SetPhonePanel/phone 123", "click SetPhonePanel/submitBtn",
 				"type SetPhonePanel/phone 13812345678", "click SetPhonePanel/submitBtn", "wait OnBindPhoneSucc:", "frames 10", "screen",
@@ -54,7 +44,7 @@ public class SettingsTests
 	[Fact]
 	public void ClearingTheCacheDeletesTheDownloadsAndChecksTheResourcesAgain()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "frames 10", "click SetMainPanel/clearUpBtn", "wait OnSetConfigSucc:", "frames 30", "screen");
 			Assert.Contains("ShowAlertButton", output);
@@ -67,7 +57,7 @@ public class SettingsTests
 	[Fact]
 	public void LoggingOutDeletesTheSavedUserAndTheLoginPanelOffersRegistration()
 	{
-		using (App app = new App(user))
+		using (App app = new App(App.User))
 		{
 			string output = Run(app, "frames 10", "click SetMainPanel/logoutBtn", "frames 30", "screen", "click LoginPanel/btn3", "frames 10", "screen");
 			Assert.False(File.Exists(Path.Combine(app.DataPath, "userInfo.txt")));

@@ -7,35 +7,25 @@ public class SkinTests
 	static readonly string[] register = { "frames 3", "click LoginPanel/btn3", "frames 3", "type PhoneRegPanel/phone me@example.com",
 		"type PhoneRegPanel/pwd 123", "type PhoneRegPanel/pwd2 123", "click PhoneRegPanel/sub_btn", "wait OnGetSetCountViewSucc", "frames 10" };
 
-	static string[] Then(string[] first, params string[] more)
-	{
-		string[] all = new string[first.Length + more.Length];
-		first.CopyTo(all, 0);
-		more.CopyTo(all, first.Length);
-		return all;
-	}
-
-	static string Last(string output, string mark) { return output.Substring(output.LastIndexOf(mark)); }
-
 	[Fact]
 	public void ANewUserMakesAnAvatarInThePinchPanelAndTheNextLoginGetsIt()
 	{
 		using (App app = new App())
 		{
-			string output = app.Run("AppMain", Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "screen", "click PinchPanel/tab_nv",
+			string output = app.Run("AppMain", App.Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "screen", "click PinchPanel/tab_nv",
 				"click PinchPanel/tabList_1", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2",
 				"click PinchPanel/tabList_2", "frames 1", "click PinchPanel/elementDetailTable/ElementColorItem#2",
 				"click PinchPanel/tabList_11", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "click PinchPanel/elementDetailTable/ElementDetailItem#1",
 				"click PinchPanel/tabList_9", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2",
 				"drag 100 500 200 500", "frames 1", "screen", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc", "frames 20", "screen"));
 			Assert.Contains("sprite PinchPanel/elementDetailTable/ElementDetailItem/img: toufa_nan_1002", output);
-			string pinched = Last(output, "panel PinchPanel");
+			string pinched = App.Last(output, "panel PinchPanel");
 			Assert.Contains("sex=nv toufa_nan=1001 toufa_nv=1002", pinched);
 			Assert.Contains("toufa_color=1002", pinched);
 			Assert.Contains("glass= huzi=1001", pinched);
 			Assert.Contains("  turned -66.66667\n", pinched);
 			Assert.Contains("Caller:skin/addSkin", output);
-			string main = Last(output, "panel ");
+			string main = App.Last(output, "panel ");
 			Assert.StartsWith("panel MainPanel", main);
 			Assert.DoesNotContain("CreateSkinBtn", main);
 			Assert.Contains("object MainPanel/NewB2", main);
@@ -55,14 +45,14 @@ public class SkinTests
 		{
 			Directory.CreateDirectory(app.DataPath);
 			File.WriteAllBytes(Path.Combine(app.DataPath, "WBQ.jpg"), Jpeg(3000, 1));
-			string output = app.Run("AppMain", Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/photoBtn",
+			string output = app.Run("AppMain", App.Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/photoBtn",
 				"wait OnGetMatchSkinSucc", "frames 120", "screen", "click FaceDetectorPanel/elementList_3", "click FaceDetectorPanel/okBtn", "wait OnSaveSkinFaceSucc", "frames 20", "screen"));
 			string faces = output.Substring(output.IndexOf("panel FaceDetectorPanel"));
 			for (int i = 1; i <= 4; i++) Assert.Contains("texture FaceDetectorPanel/elementList_" + i + "/avatarTexture: 99x100", faces);
 			string answer = output.Substring(output.IndexOf("OnGetMatchSkinSucc:result"));
 			string third = answer.Split("{\"id\"")[3];
 			string sex = third.Substring(third.IndexOf("\"sex\":\"") + 7, 2);
-			string main = Last(output, "panel ");
+			string main = App.Last(output, "panel ");
 			Assert.StartsWith("panel MainPanel", main);
 			Assert.Contains("sex=" + sex + " ", main);
 			Assert.Contains("\"sex\": \"" + sex, File.ReadAllText(Path.Combine(app.ServerData, "data.json")));
@@ -71,7 +61,7 @@ public class SkinTests
 		{
 			Directory.CreateDirectory(app.DataPath);
 			File.WriteAllBytes(Path.Combine(app.DataPath, "WBQ.jpg"), Jpeg(3000, 2));
-			string other = app.Run("AppMain", Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/photoBtn", "wait OnGetMatchSkinSucc"));
+			string other = app.Run("AppMain", App.Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/photoBtn", "wait OnGetMatchSkinSucc"));
 			File.WriteAllBytes(Path.Combine(app.DataPath, "WBQ.jpg"), Jpeg(3000, 1));
 			string same = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "frames 10", "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/photoBtn", "wait OnGetMatchSkinSucc");
 			Assert.NotEqual(Candidates(other), Candidates(same));
@@ -85,10 +75,10 @@ public class SkinTests
 		{
 			Directory.CreateDirectory(app.DataPath);
 			File.WriteAllText(Path.Combine(app.DataPath, "WBQ.jpg"), "not a picture");
-			string output = app.Run("AppMain", Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/photoBtn",
+			string output = app.Run("AppMain", App.Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/photoBtn",
 				"wait OnGetMatchSkinSucc", "frames 10", "screen"));
 			Assert.Contains("ShowAlertMsg--------------上传的图片格式不对哦！", output);
-			Assert.StartsWith("panel PinchPanel", Last(output, "panel "));
+			Assert.StartsWith("panel PinchPanel", App.Last(output, "panel "));
 			File.WriteAllBytes(Path.Combine(app.DataPath, "WBQ.jpg"), Jpeg(500, 1));
 			output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "frames 10", "click MainPanel/CreateSkinBtn", "frames 10",
 				"click PinchPanel/photoBtn", "wait OnGetMatchSkinSucc", "frames 10");
@@ -101,7 +91,7 @@ public class SkinTests
 	{
 		using (App app = new App())
 		{
-			string output = app.Run("AppMain", Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc",
+			string output = app.Run("AppMain", App.Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc",
 				"frames 20", "click MainPanel/SkinLibraryBtn", "wait OnGetSkinListSucc", "frames 60", "screen",
 				"click CharacterPanel/elementList_1/nameTf", "type CharacterPanel/elementList_1/nameTf Hero", "wait OnSetSkinNickNameSucc",
 				"click CharacterPanel/elementList_1/delete_btn",
@@ -117,7 +107,7 @@ public class SkinTests
 			Assert.Contains("texture CharacterPanel/elementList_2/avatarTexture", two);
 			string main = output.Substring(output.IndexOf("OnSetCurrentSkinSucc"));
 			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=4 sex=nv", main.Substring(main.IndexOf("panel MainPanel")));
-			string deleted = Last(output, "panel ");
+			string deleted = App.Last(output, "panel ");
 			Assert.Contains("button CharacterPanel/elementList_1/create_btn", deleted);
 			Assert.Contains("toggle CharacterPanel/elementList_2: on", deleted);
 			string data = File.ReadAllText(Path.Combine(app.ServerData, "data.json"));

@@ -37,17 +37,9 @@ public class ToolTests
 	[Fact]
 	public void ThePhotoToolSavesANewTemplateThatTheAppThenLists()
 	{
-		using (App app = new App("{\"users\":[{\"id\":\"5\",\"nickname\":\"Ann\",\"password\":\"pw\",\"qq\":\"\",\"phone\":\"\",\"deviceid\":\"d\",\"email\":\"a@x\"}],\"skins\":[{\"id\":\"3\",\"userid\":\"5\","
-			+ "\"current\":\"1\",\"nick\":\"me\",\"sex\":\"nan\",\"toufa_nan\":\"1001\",\"toufa_nv\":\"1001\",\"tou\":\"1001\",\"meimao\":\"1001\",\"shenti_nan\":\"1001\",\"shenti_nv\":\"1001\","
-			+ "\"yanjing\":\"1001\",\"zui\":\"1001\",\"toufa_color\":\"1001\",\"shenti_color\":\"1001\",\"yanjing_color\":\"1001\",\"toushi\":\"null\",\"glass\":\"null\",\"huzi\":\"null\","
-			+ "\"maozi\":\"null\",\"bizi\":\"1001\",\"version\":\"1\"}]}"))
+		using (App app = new App(App.UserWithSkin))
 		{
-			Directory.CreateDirectory(app.DataPath);
-			File.WriteAllText(Path.Combine(app.DataPath, "userInfo.txt"), "5,Ann,pw,,,d,a@x\n");
-			Directory.CreateDirectory(Path.Combine(app.ServerData, "uploads", "face"));
-			File.WriteAllBytes(Path.Combine(app.ServerData, "uploads", "face", "face_3.jpg"), new Texture2D(8, 8).EncodeToPNG());
-			string[] login = { "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc" };
-			app.Run("AppMain", login);
+			app.LogIn();
 			string output = app.Run("MoePhotoToolMain", "frames 5", "click photoListPanel/table/MoePhotoToolTextureElement#2", "frames 3", "screen",
 				"click filePanel/newBtn", "click filePanel/saveBtn", "frames 3", "screen", "click filePanel/newBtn",
 				"click actionListPanel/checkBox/table/MoePhotoToolElement#2", "click actionListPanel/table/MoePhotoToolElement#3", "click itemListPanel/table/MoePhotoToolElement#2",
@@ -64,7 +56,7 @@ public class ToolTests
 			Assert.Contains("avatar MoePhotoToolMain/MoePhotoFactory/avatar2GO: id= sex=nv", output);
 			Assert.True(File.Exists(Path.Combine(app.DataPath, "Photo", "3.jpg")));
 
-			output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "click MainPanel/PhotoBtn", "frames 60", "screen");
+			output = app.LogIn("click MainPanel/PhotoBtn", "frames 60", "screen");
 			Assert.Contains("label MoePhotoPanel/photoPanel/Table/MoePhotoPhotoElement/Label: 新照", output);
 		}
 	}
