@@ -164,9 +164,14 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	public UILabel label;
 	public bool isSelected;
-	string mValue = string.Empty;
-	// the label that shows the typed text, where none is set: the input's own
-	void Awake() { if (label == null) label = gameObject.TryGetComponent(out UILabel own) ? own : null; }
+	string mValue = string.Empty, mDefaultText = string.Empty;
+	// the label that shows the typed text, where none is set: the input's own; its text from the prefab is
+	// the default text, shown while the value is empty
+	void Awake()
+	{
+		if (label == null) label = gameObject.TryGetComponent(out UILabel own) ? own : null;
+		if (label != null) mDefaultText = label.text;
+	}
 	public string value
 	{
 		get { return mValue; }
@@ -174,7 +179,7 @@ public class UIInput : MonoBehaviour
 		{
 			if (mValue == value) return;
 			mValue = value ?? string.Empty;
-			if (label != null) label.text = mValue;
+			if (label != null) label.text = mValue == string.Empty ? mDefaultText : mValue;
 			UIInput previous = current;
 			current = this;
 			EventDelegate.Execute(onChange);

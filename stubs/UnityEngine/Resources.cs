@@ -58,8 +58,14 @@ namespace UnityEngine
 
 		internal static Object Missing(string name, Type type)
 		{
+			// a model holds its mesh as a child of its own name, carrying its renderer
 			if (type == typeof(Object) || type == typeof(GameObject))
-				return GameObject.Building(true, () => new GameObject(name) { placeholder = true });
+				return GameObject.Building(true, () =>
+				{
+					GameObject model = new GameObject(name) { placeholder = true };
+					model.transform.Find(name).gameObject.AddComponent<Renderer>();
+					return model;
+				});
 			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(2, 2) { name = name };
 			if (type == typeof(Material)) return new Material { name = name };
 			if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
@@ -108,7 +114,9 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, string> r in specs.refs) Point(go, r.Key, r.Value);
 			foreach (KeyValuePair<string, string> v in specs.values)
 			{
-				Component c = go.GetComponent(FindTypes(new[] { v.Key.Split(':')[0] })[0]);
+				string[] at = v.Key.Split(':')[0].Split('.');
+				Transform owner = at.Length == 1 ? go.transform : go.transform.Find(string.Join("/", at[..^1]));
+				Component c = owner.gameObject.GetComponent(FindTypes(new[] { at[^1] })[0]);
 				FieldInfo f = c.GetType().GetField(v.Key.Split(':')[1]);
 				f.SetValue(c, Convert.ChangeType(v.Value, f.FieldType));
 			}
@@ -127,7 +135,7 @@ namespace UnityEngine
 		// field*N=Type,Type (a list of N children, field_1 to field_N), a.b=... (field b of what field a's child
 		// carries), field=@other or field=@ (the field holds the object of another field, or the root),
 		// field>name=... (the field's child is named so, not after the field), Type:field=value (a value the
-		// root's component of that type holds)
+		// root's component of that type holds; a.Type:field=value, the component of field a's child)
 		class Specs
 		{
 			public readonly Dictionary<string, Type[]> carried = new Dictionary<string, Type[]>();

@@ -200,12 +200,14 @@ namespace UnityEngine
 		public float frameRate = 30;
 		public float length = 1;
 	}
+	// a state plays on: its time moves by its speed with the engine's time
 	public class AnimationState
 	{
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1;
-		public float time;
+		float _speed = 1, _time, since = Time.time;
+		public float speed { get { return _speed; } set { time = time; _speed = value; } }
+		public float time { get { return _time + _speed * (Time.time - since); } set { _time = value; since = Time.time; } }
 	}
 	public class Animation : Behaviour, IEnumerable
 	{
@@ -235,7 +237,8 @@ namespace UnityEngine
 		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public bool Play(string name) { isPlaying = this[name] != null; return isPlaying; }
-		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
+		// the clip a placeholder plays automatically is among its states
+		public IEnumerator GetEnumerator() { _ = clip; return states.GetEnumerator(); }
 	}
 
 	public class AudioClip : Object

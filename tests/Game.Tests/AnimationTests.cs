@@ -45,6 +45,11 @@ public class AnimationTests
 			Assert.DoesNotContain("apiMask", share.Substring(0, share.IndexOf("avatar")));
 			Assert.Contains("texArray:(1_3_1)存在缓存", output);
 			Assert.Equal(1, output.Split("CreatePhotoArrayDirectory").Length - 1);
+
+			File.Delete(Path.Combine(folder, "animated.gif"));
+			share = App.Last(Run(app, "frames 40", "click AnimationPanel/Table/AnimationElement", "frames 10", "screen"), "panel AnimationSharePanel");
+			Assert.DoesNotContain("apiMask", share.Substring(0, share.IndexOf("avatar")));
+			Assert.True(File.Exists(Path.Combine(folder, "animated.gif")));
 		}
 	}
 }

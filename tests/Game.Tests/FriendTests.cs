@@ -33,7 +33,8 @@ public class FriendTests
 		using (App app = new App(App.User))
 		{
 			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "screen",
-				"click FriendAddPanel/friendTable/FriendItem/edit_btn#2", "wait OnJudgePhoneFriendSucc", "frames 10", "click PinchPanel/saveBtn", "wait OnSaveFaceImageSucc",
+				"click FriendAddPanel/friendTable/FriendItem/edit_btn#2", "wait OnJudgePhoneFriendSucc", "frames 10",
+				"click PinchPanel/tabList_1", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "click PinchPanel/saveBtn", "wait OnSaveFaceImageSucc",
 				"frames 30", "click FriendAddPanel/backBtn", "wait OnGetFriendListSucc", "frames 40", "screen",
 				"click FriendListPanel/friendTable/FriendItem/nieren_btn", "wait OnGetSkinInfoByIdSucc", "frames 10", "click PinchPanel/tab_nv", "click PinchPanel/saveBtn",
 				"wait OnSaveFriendSkinSucc", "frames 5",
@@ -46,7 +47,8 @@ public class FriendTests
 			Assert.Contains("button FriendListPanel/friendTable/FriendItem/nieren_btn\n  label FriendListPanel/friendTable/FriendItem/txtName: b", list);
 			Assert.Contains("Caller:friend/saveFriendSkin", output);
 			string data = File.ReadAllText(Path.Combine(app.ServerData, "data.json"));
-			Assert.Contains("\"nick\": \"b\",\n      \"version\": \"2\",\n      \"sex\": \"nv\"", data.Replace("\r", ""));
+			Assert.Contains("\"nick\": \"b\",\n      \"version\": \"2\",\n      \"sex\": \"nv\",\n      \"toufa_nan\": \"1001\",\n      \"toufa_nv\": \"1002\"", data.Replace("\r", ""));
+			Assert.DoesNotContain("ERROR", output.Substring(0, output.IndexOf("Caller:friend/saveFriendSkin")));
 			Assert.Contains("{\"phone\":\"14725836914\",\"status\":\"2\"}", output);
 			Assert.Equal(3, App.Last(output, "panel ").Split("edit_btn").Length - 1);
 		}

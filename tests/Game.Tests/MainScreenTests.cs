@@ -17,9 +17,9 @@ public class MainScreenTests
 			string output = app.Run("AppMain", Then("screen"));
 			Assert.Contains("object MainPanel/NewB1", output);
 			Assert.Contains("button MainPanel/CreateSkinBtn", output);
-			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id= sex=nan toufa_nan=1001", output);
-			Assert.Contains("  action nan_daiji, speed 1\n", output);
-			Assert.Contains("  part shenti_nan: shenti_nan_1001\n    shenti_nan_0000: material 0000, texture shenti_nan_0000, colour RGBA(0.47058824, 0.3137255, 0.23529412, 1)\n", output);
+			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id= sex=nv toufa_nan=1001", output);
+			Assert.Contains("  action nv_daiji, speed 1\n", output);
+			Assert.Contains("  part shenti_nv: shenti_nv_1001\n    shenti_nv_1001: material 1001, texture shenti_nv_1001, colour RGBA(1, 1, 1, 1)\n    shenti_nv_0000: material 0000, texture shenti_nv_0000, colour RGBA(0.47058824, 0.3137255, 0.23529412, 1)\n", output);
 			Assert.DoesNotContain("ERROR", output);
 		}
 	}
@@ -49,12 +49,12 @@ public class MainScreenTests
 			File.WriteAllBytes(wav, Wav(60));
 			string output = app.Run("AppMain", Then("send AppMain TomStartListen x", "screen", "send AppMain TomStopListen x",
 				"send AppMain TomStartPlay " + wav, "wait IPlayTom->succ", "frames 30", "screen", "send AppMain TomStopPlay x", "wait MainAvatarStopSpeak", "screen"));
-			Assert.Contains("action nan_daiji, speed 0\n", output.Substring(output.IndexOf("TomStartListen")));
+			Assert.Contains("action nv_daiji, speed 0\n", output.Substring(output.IndexOf("TomStartListen")));
 			int speak = output.IndexOf("ActionManager -> MainAvatarStartSpeak"), played = output.IndexOf("IPlayTom->succ: tom");
 			Assert.True(speak > 0 && played > speak);
 			int stillSpeaking = output.IndexOf("panel MainPanel", played), stopped = output.IndexOf("ActionManager -> MainAvatarStopSpeak");
 			Assert.True(stopped > stillSpeaking && stillSpeaking > 0);
-			Assert.Contains("action nan_daiji, speed 1\n", output.Substring(stopped));
+			Assert.Contains("action nv_daiji, speed 1\n", output.Substring(stopped));
 		}
 	}
 

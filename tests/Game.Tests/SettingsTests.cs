@@ -12,6 +12,7 @@ public class SettingsTests
 		using (App app = new App(App.User))
 		{
 			string output = Run(app, "wait OnGetSetCountViewSucc", "screen", "click SetMainPanel/modifyNameBtn", "frames 5",
+				"type SetModifyNamePanel/txtNickName Zed", "type SetModifyNamePanel/txtNickName", "click SetModifyNamePanel/submitBtn", "frames 5",
 				"type SetModifyNamePanel/txtNickName Kiki", "click SetModifyNamePanel/submitBtn", "wait OnModifyNickNameSucc:", "frames 5", "screen",
 				"click SetMainPanel/backBtn", "frames 5", "screen");
 			string panel = output.Substring(output.IndexOf("panel SetMainPanel"));
@@ -21,6 +22,7 @@ public class SettingsTests
 			Assert.Contains("input MainPanel/nameTf: Kiki", output);
 			Assert.Contains("text AppMain/MainAvatar/nameMask/tf: Kiki", output);
 			Assert.Contains("\"nickname\": \"Kiki\"", File.ReadAllText(Path.Combine(app.ServerData, "data.json")));
+			Assert.Equal(1, output.Split("Caller:user/modifyNickName").Length - 1);
 		}
 	}
 

@@ -17,11 +17,12 @@ public class SkinTests
 				"click PinchPanel/tabList_2", "frames 1", "click PinchPanel/elementDetailTable/ElementColorItem#2",
 				"click PinchPanel/tabList_11", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "click PinchPanel/elementDetailTable/ElementDetailItem#1",
 				"click PinchPanel/tabList_9", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2",
-				"drag 100 500 200 500", "frames 1", "screen", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc", "frames 20", "screen"));
-			Assert.Contains("sprite PinchPanel/elementDetailTable/ElementDetailItem/img: toufa_nan_1002", output);
+				"click PinchPanel/tabList_6", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "drag 100 500 200 500", "frames 1", "screen", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc", "frames 20", "screen"));
+			Assert.Contains("sprite PinchPanel/elementDetailTable/ElementDetailItem/img: toufa_nv_1002", output);
 			string pinched = App.Last(output, "panel PinchPanel");
 			Assert.Contains("sex=nv toufa_nan=1001 toufa_nv=1002", pinched);
 			Assert.Contains("toufa_color=1002", pinched);
+			Assert.Contains("    toufa_nv_1002: material 1002, texture toufa_nv_1002, colour RGBA(0.23529412, 0.23529412, 0.23529412, 1)\n  part", pinched);
 			Assert.Contains("glass= huzi=1001", pinched);
 			Assert.Contains("  turned -66.66667\n", pinched);
 			Assert.Contains("Caller:skin/addSkin", output);
@@ -35,6 +36,8 @@ public class SkinTests
 			output = app.Run("AppMain", "frames 3", "click LoginPanel/btn3", "wait OnGetSetCountViewSucc", "frames 5", "screen");
 			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=3 sex=nv toufa_nan=1001 toufa_nv=1002", output);
 			Assert.Contains("toufa_color=1002", output);
+			Assert.Contains("yanjing=1002 zui=1001 toufa_color=1002 shenti_color=1001 yanjing_color=9999", output);
+			Assert.DoesNotContain("ERROR", output);
 		}
 	}
 
@@ -95,7 +98,7 @@ public class SkinTests
 				"frames 20", "click MainPanel/SkinLibraryBtn", "wait OnGetSkinListSucc", "frames 60", "screen",
 				"click CharacterPanel/elementList_1/nameTf", "type CharacterPanel/elementList_1/nameTf Hero", "wait OnSetSkinNickNameSucc",
 				"click CharacterPanel/elementList_1/delete_btn",
-				"click CharacterPanel/elementList_2/create_btn", "frames 10", "click PinchPanel/tab_nv", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc",
+				"click CharacterPanel/elementList_2/create_btn", "frames 10", "click PinchPanel/tabList_6", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc",
 				"frames 60", "screen", "click CharacterPanel/elementList_2", "click CharacterPanel/saveBtn", "wait OnSetCurrentSkinSucc", "frames 20", "screen",
 				"click MainPanel/SkinLibraryBtn", "wait OnGetSkinListSucc:", "frames 60", "click CharacterPanel/elementList_1/delete_btn", "wait OnDeleteSkinSucc", "frames 5", "screen"));
 			string first = output.Substring(output.IndexOf("panel CharacterPanel"));
@@ -107,6 +110,8 @@ public class SkinTests
 			Assert.Contains("texture CharacterPanel/elementList_2/avatarTexture", two);
 			string main = output.Substring(output.IndexOf("OnSetCurrentSkinSucc"));
 			Assert.Contains("avatar AppMain/MainAvatar/AvatarGO: id=4 sex=nv", main.Substring(main.IndexOf("panel MainPanel")));
+			Assert.Contains("yanjing_color=9999", main);
+			Assert.DoesNotContain("ERROR", output);
 			string deleted = App.Last(output, "panel ");
 			Assert.Contains("button CharacterPanel/elementList_1/create_btn", deleted);
 			Assert.Contains("toggle CharacterPanel/elementList_2: on", deleted);

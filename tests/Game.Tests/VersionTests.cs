@@ -74,7 +74,7 @@ public class VersionTests
 			ConfigManager manager = new GameObject("config").AddComponent<ConfigManager>();
 			manager.InitConfig();
 			Assert.Equal(9, manager.SkinConfig.Count);
-			Assert.Equal("nan", manager.defaultSkinInfoVO.sex);
+			Assert.Equal("nv", manager.defaultSkinInfoVO.sex);
 			Assert.Equal("1001", manager.defaultSkinInfoVO.bizi);
 			Assert.Equal("120&80&60", manager.SkinColorConfig["toufa_color"]["1001"].color);
 			Assert.Equal("shenti", manager.SkinOrnamentConfig["glass"]["1002"].body);

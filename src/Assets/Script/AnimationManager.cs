@@ -116,7 +116,7 @@ public class AnimationManager : MonoBehaviour {
 			if(Common.shot.FileIsExists(Common.shot.shotPath+"/"+curFolder+"/animated.gif")){
 				CreateGifSucc(Common.shot.shotPath+"/"+curFolder+"/animated.gif");
 			}else{
-				saveTextureArraySucc(Common.shot.shotPath+"/"+curFolder);
+				saveTextureArraySucc(Common.shot.shotPath+"/"+curFolder+"/");
 			}
 			
 			
