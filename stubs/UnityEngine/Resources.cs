@@ -114,9 +114,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, string> r in specs.refs) Point(go, r.Key, r.Value);
 			foreach (KeyValuePair<string, string> v in specs.values)
 			{
-				string[] at = v.Key.Split(':')[0].Split('.');
-				Transform owner = at.Length == 1 ? go.transform : go.transform.Find(string.Join("/", at[..^1]));
-				Component c = owner.gameObject.GetComponent(FindTypes(new[] { at[^1] })[0]);
+				string at = v.Key.Split(':')[0];
+				Component c = Owner(go, at).gameObject.GetComponent(FindTypes(new[] { at.Substring(at.LastIndexOf('.') + 1) })[0]);
 				FieldInfo f = c.GetType().GetField(v.Key.Split(':')[1]);
 				f.SetValue(c, Convert.ChangeType(v.Value, f.FieldType));
 			}
@@ -199,14 +198,18 @@ namespace UnityEngine
 		// a field that holds another object of the prefab: path a.b is field b of field a's child
 		static void Point(GameObject root, string path, string target)
 		{
-			int dot = path.LastIndexOf('.');
-			Transform owner = dot < 0 ? root.transform : root.transform.Find(path.Substring(0, dot).Replace('.', '/'));
 			GameObject to = target == string.Empty ? root : root.transform.Find(target.Replace('.', '/')).gameObject;
-			foreach (Component c in owner.gameObject.components)
+			foreach (Component c in Owner(root, path).gameObject.components)
 			{
-				FieldInfo f = c.GetType().GetField(path.Substring(dot + 1));
+				FieldInfo f = c.GetType().GetField(path.Substring(path.LastIndexOf('.') + 1));
 				if (f != null) f.SetValue(c, f.FieldType == typeof(GameObject) ? to : (object)to.GetComponent(f.FieldType));
 			}
+		}
+		// what holds the last part of path a.b: field a's child, or the root for a path of one part
+		static Transform Owner(GameObject root, string path)
+		{
+			int dot = path.LastIndexOf('.');
+			return dot < 0 ? root.transform : root.transform.Find(path.Substring(0, dot).Replace('.', '/'));
 		}
 	}
 
