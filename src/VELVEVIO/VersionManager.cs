@@ -382,6 +382,8 @@ public class VersionManager : MonoBehaviour
 		{
 			VersionVO configVO = new VersionVO();
 			configVO.Parse(strs[i].Split(","[0]));
+			//名字只作文件名, 不出本文件夹
+			if(configVO.name != Path.GetFileName(configVO.name)) continue;
 			newConfigDic.Add(configVO.name,configVO);
 		}
 		
@@ -492,6 +494,7 @@ public class VersionManager : MonoBehaviour
 		{
 			VersionVO configVO = new VersionVO();
 			configVO.Parse(strs[i].Split(","[0]));
+			if(configVO.name != Path.GetFileName(configVO.name)) continue;
 			newBundleDic.Add(configVO.name,configVO);
 		}
 		

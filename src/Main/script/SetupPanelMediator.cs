@@ -57,6 +57,7 @@ public class SetupPanelMediator:EventMediator
 		if(vo!=null && vo.nickname!=string.Empty){
 			view.initPanel(vo.nickname);
 		}
+		if(vo==null) return;
 		if(vo.qq!=string.Empty)
 		{
 			if(userModel.loginBy=="QQ")

@@ -214,6 +214,7 @@ public class PluginManager : MonoBehaviour
 	{
 		Debug.Log ("GetQQOAuth");
 		loginView = view;
+		setupView = null;
         //真机模式
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
 			_GetQQOAuth ();

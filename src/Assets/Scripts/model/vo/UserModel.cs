@@ -113,7 +113,7 @@ public class UserModel:IUserModel
 		Dictionary<string,string> post = new Dictionary<string, string>();
 		post.Add("id",_userId);
 		post.Add("qq",qq);
-		_newUserInfoVO = _curUserInfoVO;
+		_newUserInfoVO = _curUserInfoVO.Clone();
 		_newUserInfoVO.qq = qq;
 		Common.call.Post("user/bindQQ",post,OnBindQQSucc);
 	}
@@ -271,7 +271,7 @@ public class UserModel:IUserModel
 		Dictionary<string,string> post = new Dictionary<string, string>();
 		post.Add("id",_userId);
 		post.Add("nickname",nickname);
-		_newUserInfoVO = _curUserInfoVO;
+		_newUserInfoVO = _curUserInfoVO.Clone();
 		_newUserInfoVO.nickname = nickname;
 		Common.call.Post("user/modifyNickName",post,OnModifyNickNameSucc);
 	}

@@ -173,4 +173,12 @@ public class UserInfoVO
         deviceid = str[5];
         email = str[6];
     }
+
+    /// <summary>
+    /// 复制一份, 改动不影响原数据
+    /// </summary>
+    public UserInfoVO Clone()
+    {
+        return (UserInfoVO)MemberwiseClone();
+    }
 }
