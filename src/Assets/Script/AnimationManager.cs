@@ -115,8 +115,6 @@ public class AnimationManager : MonoBehaviour {
 			
 			if(Common.shot.FileIsExists(Common.shot.shotPath+"/"+curFolder+"/animated.gif")){
 				CreateGifSucc(Common.shot.shotPath+"/"+curFolder+"/animated.gif");
-			}else{
-				saveTextureArraySucc(Common.shot.shotPath+"/"+curFolder+"/");
 			}
 			
 			
@@ -139,6 +137,10 @@ public class AnimationManager : MonoBehaviour {
 			}
 		}
 		drawAnimationSucc(curTexArray,true);
+		//缓存帧读完后再存Gif
+		if(!Common.shot.FileIsExists(Common.shot.shotPath+"/"+curFolder+"/animated.gif")){
+			saveTextureArraySucc(Common.shot.shotPath+"/"+curFolder+"/");
+		}
 	}
 	
 	public void CreateGifSucc(string path){

@@ -91,7 +91,7 @@ public class PhotoEditView : EventView,IAvatarChoiceDelegate
             NGUITools.SetActive(avatar1Btn, false);
 			NGUITools.SetActive(avatar2Btn, false);
 			NGUITools.SetActive(avatarChangeBtn, false);
-			NGUITools.SetActive(orAvatar2CB, false);
+			NGUITools.SetActive(orAvatar1CB, false);
 			NGUITools.SetActive(orAvatar2CB, false);
 			panelScrollView.transform.localPosition = new Vector3(-170f, 560f, 0);
 			panelScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(0f, -170f);

@@ -58,7 +58,7 @@ public class MoePhotoFactory : MonoBehaviour {
 	public void ShowAvatar1Name(string name) {
 		avatar1Name = name;
 		nameTf.transform.Find("tf").gameObject.GetComponent<TextMesh>().text = name + "@捏偶";
-		if(show2 != string.Empty){
+		if(show2 == "1"){
 			ShowAvatar2Name(avatar2Name);
 		}
 	}
@@ -359,6 +359,7 @@ public class MoePhotoFactory : MonoBehaviour {
 				photoConfigVO = Common.config.PhotoConfig["item"][value];
 			}else{
 				Debug.Log("miss PhotoConfig->item: " + value);
+				return;
 			}
 			GameObject itemPrefab = Common.asset.Load<GameObject>(photoConfigVO.bundle, "item_" + photoConfigVO.url, "item", true) as GameObject;
 			_itemModel = NGUITools.AddChild(itemGO,itemPrefab);
@@ -379,6 +380,7 @@ public class MoePhotoFactory : MonoBehaviour {
 				photoConfigVO = Common.config.PhotoConfig["bg"][value];
 			}else{
 				Debug.Log("miss PhotoConfig->bg: " + value);
+				return;
 			}
 			Texture bgTexture = Common.asset.Load<Texture>(photoConfigVO.bundle, "bg_" + photoConfigVO.url, "bg", true) as Texture;
 			bgGO.renderer.material.mainTexture = bgTexture;

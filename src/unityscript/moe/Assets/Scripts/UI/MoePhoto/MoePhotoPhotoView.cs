@@ -280,7 +280,7 @@ public class MoePhotoPhotoView : EventView, IAvatarChoiceDelegate
         GameObject prefab = Resources.Load<GameObject>("UI/MoePhoto/MoePhotoPhotoElement");
         GameObject newObj = NGUITools.AddChild(this.Table, prefab);
 
-        Vector3 vec3 = new Vector3(0, -(i * this.itemHeight - this.itemHeight / 2), 0);
+        Vector3 vec3 = new Vector3(0, -(i * this.itemHeight + this.itemHeight / 2), 0);
         newObj.transform.localPosition = vec3;
 
         newObj.GetComponent<MoePhotoPhotoElement>().SetPhotoInfoVO(this.photoInfoVOList[i]);
