@@ -44,24 +44,25 @@ public class ToolTests
 			app.LogIn();
 			string output = app.Run("MoePhotoToolMain", "frames 5", "click photoListPanel/table/MoePhotoToolTextureElement#1", "frames 3", "click filePanel/saveBtn",
 				"frames 3", "click photoListPanel/table/MoePhotoToolTextureElement#2", "frames 3", "screen",
-				"click filePanel/newBtn", "click filePanel/saveBtn", "frames 3", "screen", "click filePanel/newBtn",
+				"click filePanel/newBtn", "click filePanel/saveBtn", "frames 3", "screen",
+				"click itemListPanel/table/MoePhotoToolElement#2", "click bgListPanel/table/MoePhotoToolTextureElement#2", "click filePanel/newBtn",
 				"click actionListPanel/checkBox/table/MoePhotoToolElement#2", "click actionListPanel/table/MoePhotoToolElement#3", "click itemListPanel/table/MoePhotoToolElement#2",
 				"click bgListPanel/table/MoePhotoToolTextureElement#2", "click bgListPanel/table/MoePhotoToolTextureElement/check#1", "click bgListPanel/table/MoePhotoToolTextureElement/check#2",
-				"click filePanel/checkBox/table/MoePhotoToolSmallElement#2", "type filePanel/descTf 新照", "click expressionPanel/zuiTable/MoePhotoToolTextureElement#2",
+				"click filePanel/checkBox/table/MoePhotoToolSmallElement#2", "type filePanel/descTf 新,照", "click expressionPanel/zuiTable/MoePhotoToolTextureElement#2",
 				"click infoPanel/meimaoDirection/up", "click avatarOptionPanel/show2CB", "click avatarOptionPanel/avatar_2", "click avatarOptionPanel/nvBtn",
 				"frames 3", "click filePanel/saveBtn", "frames 5", "screen");
 			Assert.Contains("input filePanel/stateTf: 已保存\n  input filePanel/idTf: 2\n  input filePanel/descTf: 双人照\n", output);
 			Assert.Contains("toggle avatarOptionPanel/show2CB: on", output);
 			Assert.Contains("input filePanel/stateTf: 未选择动作库（未保存）", output);
 			Assert.Contains("\n3,1002&2,1002,1002,0&0&0,1,01,3,1001&1002,1&1&1&1,&&1002&&&,center&center&center&up,1,", Config(app, "photoInfo.csv"));
-			Assert.Contains(",新照,\n", Config(app, "photoInfo.csv"));
+			Assert.Contains(",新，照,\n", Config(app, "photoInfo.csv"));
 			Assert.Contains(",单人照,\n2,", Config(app, "photoInfo.csv"));
 			Assert.Contains("label photoListPanel/table/MoePhotoToolTextureElement/tabel: 3", output.Substring(output.LastIndexOf("panel photoListPanel")));
 			Assert.Contains("avatar MoePhotoToolMain/MoePhotoFactory/avatar2GO: id= sex=nv", output);
 			Assert.True(File.Exists(Path.Combine(app.DataPath, "Photo", "3.jpg")));
 
 			output = app.LogIn("click MainPanel/PhotoBtn", "frames 60", "screen");
-			Assert.Contains("label MoePhotoPanel/photoPanel/Table/MoePhotoPhotoElement/Label: 新照", output);
+			Assert.Contains("label MoePhotoPanel/photoPanel/Table/MoePhotoPhotoElement/Label: 新，照", output);
 		}
 	}
 
@@ -71,13 +72,13 @@ public class ToolTests
 		using (App app = WithConfig())
 		{
 			string output = app.Run("AnimationToolMain", "frames 10", "click FilePanel/NewBtn", "type FilePanel/PathTf anim_1001", "type FilePanel/ItemTf item_1001",
-				"click FilePanel/CheckBox/Table/CheckBoxElement#2", "type FilePanel/DescTf 转圈", "type ControlPanel/StepTf 2", "click ExpressionPanel/TabList_3", "frames 2",
+				"click FilePanel/CheckBox/Table/CheckBoxElement#2", "type FilePanel/DescTf 转,圈", "type ControlPanel/StepTf 2", "click ExpressionPanel/TabList_3", "frames 2",
 				"click ExpressionPanel/ElementTable/PhotoEditElement#4", "click ControlPanel/PlayBtn", "frames 3", "screen", "click ControlPanel/PauseBtn", "click ControlPanel/StopBtn",
 				"click FilePanel/SaveBtn", "frames 5", "screen");
 			Assert.Contains("input FilePanel/IDTf: 3", output);
 			Assert.Contains("button ControlPanel/PauseBtn", output);
 			Assert.Contains("input TimeLinePanel/Table/AnimationToolTimeLineElement/urlTf: zui_1001", output);
-			Assert.Contains("\n3,2,anim_1001,item_1001,0&0&0,1,,,1&1001&action_0&zui_1001&zui&zui&&0#,0,转圈,2,,\n", Config(app, "animationInfo.csv"));
+			Assert.Contains("\n3,2,anim_1001,item_1001,0&0&0,1,,,1&1001&action_0&zui_1001&zui&zui&&0#,0,转，圈,2,,\n", Config(app, "animationInfo.csv"));
 			Assert.Contains(",打招呼,1,,\n2,", Config(app, "animationInfo.csv"));
 			Assert.Contains("label ListPanel/Table/AnimationListElement/label: 3", output.Substring(output.LastIndexOf("panel ListPanel")));
 			Assert.True(File.Exists(Path.Combine(app.DataPath, "Animation", "3.jpg")));

@@ -238,7 +238,8 @@ public class MoePhotoToolMain : MonoBehaviour {
 		vo.expression2 = Common.photo.photo.expression2;
 		vo.direction2 = Common.photo.photo.direction2;
 		
-		vo.desc = filePanel.GetComponent<MoePhotoToolFileView>().desc;
+		//CSV里逗号分列, 回车分行: 描述中的逗号换成全角, 换行换成空格
+		vo.desc = filePanel.GetComponent<MoePhotoToolFileView>().desc.Replace(",", "，").Replace("\r", " ").Replace("\n", " ");
 		vo.objectionable = filePanel.GetComponent<MoePhotoToolFileView>().objectionable;
 		
 		byte[] val = tex.EncodeToPNG();

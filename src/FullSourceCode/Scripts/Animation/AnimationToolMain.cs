@@ -133,7 +133,8 @@ public class AnimationToolMain : MonoBehaviour
         vo.left = animation.left;
         vo.timeline = animation.timeline;
         vo.snap = animation.curTime;
-        vo.desc = FilePanel.GetComponent<AnimationToolFilePanel>().desc;
+        //CSV里逗号分列, 回车分行: 描述中的逗号换成全角, 换行换成空格
+        vo.desc = FilePanel.GetComponent<AnimationToolFilePanel>().desc.Replace(",", "，").Replace("\r", " ").Replace("\n", " ");
         vo.step = animation.step;
         vo.teshu = animation.teshu;
         vo.objectionable = FilePanel.GetComponent<AnimationToolFilePanel>().objectionable;

@@ -103,6 +103,7 @@ public class MoePhotoToolBgListView : MonoBehaviour {
 
 	public void reset () {
 		_curPhotoConfigVO = null;
+		_curElement = null;
 		foreach(GameObject go in elementGOList) {
 			go.GetComponent<UIToggle>().Set(false);
 		}

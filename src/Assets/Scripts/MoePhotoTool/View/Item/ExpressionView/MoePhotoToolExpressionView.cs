@@ -389,6 +389,7 @@ public class MoePhotoToolExpressionView : MonoBehaviour
                 {
                     go.GetComponent<UIToggle>().Set(true);
                     _curRightExpressionConfigVO = go.GetComponent<MoePhotoToolTextureElement>().data as ExpressionConfigVO;
+                    _curRightElement = go;
                     break;
                 }
             }
@@ -402,6 +403,7 @@ public class MoePhotoToolExpressionView : MonoBehaviour
                 {
                     go.GetComponent<UIToggle>().Set(true);
                     _curLeftExpressionConfigVO = go.GetComponent<MoePhotoToolTextureElement>().data as ExpressionConfigVO;
+                    _curLeftElement = go;
                     break;
                 }
             }
@@ -415,6 +417,7 @@ public class MoePhotoToolExpressionView : MonoBehaviour
                 {
                     go.GetComponent<UIToggle>().Set(true);
                     _curZuiExpressionConfigVO = go.GetComponent<MoePhotoToolTextureElement>().data as ExpressionConfigVO;
+                    _curZuiElement = go;
                     break;
                 }
             }

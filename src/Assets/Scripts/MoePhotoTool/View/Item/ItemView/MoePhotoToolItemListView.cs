@@ -79,6 +79,7 @@ public class MoePhotoToolItemListView : MonoBehaviour
     public void reset()
     {
         _curPhotoConfigVO = null;
+        _curElement = null;
         foreach (GameObject go in elementGOList)
         {
                 go.GetComponent<UIToggle>().Set(false);
