@@ -260,6 +260,11 @@ public class Avatar : MonoBehaviour {
 				
 				Animation anim = pair.Value.GetComponent<Animation>();
 				
+				if(anim == null){
+					
+					continue;
+				}
+				
 				foreach (AnimationState item in anim){
 					
 					re = item.time;

@@ -122,17 +122,19 @@ public static class Api
 					phonelist.Add(new JsonObject { ["phone"] = phone, ["status"] = FriendOf(store, F("userid"), "phone", phone) == null ? "0" : "2" });
 				return new JsonObject { ["msg"] = 1, ["phonelist"] = OrEmpty(phonelist) };
 			case "friend/judgePhoneFriend":
+			case "friend/judgeQQFriend":
+				string by = action == "friend/judgeQQFriend" ? "qq" : "phone";
 				user = store.Find("users", u => Str(u, "id") == F("userid"));
 				if (user == null) return Msg(-1);
-				if (!Regex.IsMatch(F("phone"), "^\\d{11}$")) return Msg(-4);
-				if (FriendOf(store, F("userid"), "phone", F("phone")) != null) return Msg(-5);
-				JsonObject other = store.Find("users", u => u != user && Str(u, "phone") == F("phone"));
+				if (by == "phone" ? !Regex.IsMatch(F("phone"), "^\\d{11}$") : F("qq") == string.Empty) return Msg(by == "phone" ? -4 : -2);
+				if (FriendOf(store, F("userid"), by, F(by)) != null) return Msg(by == "phone" ? -5 : -3);
+				JsonObject other = store.Find("users", u => u != user && Str(u, by) == F(by));
 				skin = other == null ? null : Skins(store, Str(other, "id")).FirstOrDefault(k => Str(k, "current") == "1");
 				if (skin == null) return new JsonObject { ["msg"] = 1, ["status"] = "0", ["friendid"] = "" };
-				return new JsonObject { ["msg"] = 1, ["status"] = "1", ["friendid"] = NewFriend(store, F("userid"), form, "phone", Str(skin, "id"), Str(other, "id"), "1") };
+				return new JsonObject { ["msg"] = 1, ["status"] = "1", ["friendid"] = NewFriend(store, F("userid"), form, by, Str(skin, "id"), Str(other, "id"), "1") };
 			case "friend/addPhoneFriendSkin":
 			case "friend/addQQFriendSkin":
-				string by = action == "friend/addQQFriendSkin" ? "qq" : "phone";
+				by = action == "friend/addQQFriendSkin" ? "qq" : "phone";
 				if (store.Find("users", u => Str(u, "id") == F("userid")) == null) return Msg(-1);
 				if (by == "phone" ? !Regex.IsMatch(F("phone"), "^\\d{11}$") : F("qq") == string.Empty) return Msg(by == "phone" ? -4 : -2);
 				if (FriendOf(store, F("userid"), by, F(by)) != null) return Msg(by == "phone" ? -5 : -3);

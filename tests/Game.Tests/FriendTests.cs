@@ -32,7 +32,8 @@ public class FriendTests
 	{
 		using (App app = new App(App.User))
 		{
-			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "screen",
+			string output = Run(app, "click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "screen", "wait 12398745698,d,",
+				"type FriendAddPanel/searchInput d", "frames 5", "type FriendAddPanel/searchInput", "frames 3", "wait 12345678912,a,", "frames 30", "screen",
 				"click FriendAddPanel/friendTable/FriendItem/edit_btn#2", "wait OnJudgePhoneFriendSucc", "frames 10",
 				"click PinchPanel/tabList_1", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "click PinchPanel/saveBtn", "wait OnSaveFaceImageSucc",
 				"frames 30", "click FriendAddPanel/backBtn", "wait OnGetFriendListSucc", "frames 40", "screen",
@@ -40,6 +41,9 @@ public class FriendTests
 				"wait OnSaveFriendSkinSucc", "frames 5",
 				"click FriendListPanel/addFriendBtn", "wait OnGetAddFriendListSucc", "frames 30", "screen");
 			Assert.Contains("label FriendAddPanel/friendTable/FriendItem/txtName: d", output);
+			// the search cleared: the whole list again, from its first contact
+			string cleared = output.Substring(output.IndexOf("panel FriendAddPanel", output.IndexOf("panel FriendAddPanel") + 1));
+			Assert.Contains("txtName: a", cleared.Substring(0, cleared.IndexOf("txtName: d")));
 			Assert.Contains("ShowAlertMsg--------------给好友捏一个角色吧", output);
 			Assert.Contains("Caller:friend/addPhoneFriendSkin", output);
 			string list = output.Substring(output.IndexOf("panel FriendListPanel", output.IndexOf("OnSaveFaceImageSucc")));

@@ -94,14 +94,18 @@ public class SkinTests
 	{
 		using (App app = new App())
 		{
-			string output = app.Run("AppMain", App.Then(register, "click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc",
+			string output = app.Run("AppMain", App.Then(register, "click MainPanel/SkinLibraryBtn", "wait skincount:", "frames 5", "screen", "click CharacterPanel/backBtn", "frames 10",
+				"click MainPanel/CreateSkinBtn", "frames 10", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc",
 				"frames 20", "click MainPanel/SkinLibraryBtn", "wait OnGetSkinListSucc", "frames 60", "screen",
 				"click CharacterPanel/elementList_1/nameTf", "type CharacterPanel/elementList_1/nameTf Hero", "wait OnSetSkinNickNameSucc",
 				"click CharacterPanel/elementList_1/delete_btn",
 				"click CharacterPanel/elementList_2/create_btn", "frames 10", "click PinchPanel/tabList_6", "frames 1", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "click PinchPanel/saveBtn", "wait OnSaveSkinFaceSucc",
 				"frames 60", "screen", "click CharacterPanel/elementList_2", "click CharacterPanel/saveBtn", "wait OnSetCurrentSkinSucc", "frames 20", "screen",
-				"click MainPanel/SkinLibraryBtn", "wait OnGetSkinListSucc:", "frames 60", "click CharacterPanel/elementList_1/delete_btn", "wait OnDeleteSkinSucc", "frames 5", "screen"));
+				"click MainPanel/SkinLibraryBtn", "wait OnGetSkinListSucc:", "frames 60", "click CharacterPanel/elementList_1", "click CharacterPanel/elementList_1/delete_btn",
+				"wait OnDeleteSkinSucc", "click CharacterPanel/saveBtn", "frames 5", "screen"));
 			string first = output.Substring(output.IndexOf("panel CharacterPanel"));
+			Assert.DoesNotContain("avatarTexture", first.Substring(0, first.IndexOf("avatar AppMain")));
+			first = first.Substring(first.IndexOf("panel CharacterPanel", 1));
 			Assert.Contains("toggle CharacterPanel/elementList_1: on\n  texture CharacterPanel/elementList_1/avatarTexture: 99x100\n", first);
 			Assert.Contains("button CharacterPanel/elementList_2/create_btn", first);
 			Assert.Contains("ShowAlertMsg--------------请勿删除当前默认角色", output);
@@ -115,6 +119,8 @@ public class SkinTests
 			string deleted = App.Last(output, "panel ");
 			Assert.Contains("button CharacterPanel/elementList_1/create_btn", deleted);
 			Assert.Contains("toggle CharacterPanel/elementList_2: on", deleted);
+			Assert.Contains("ShowAlertMsg--------------已经是默认角色了", output);
+			Assert.Equal(1, output.Split("Caller:skin/saveSkinCurrent").Length - 1);
 			string data = File.ReadAllText(Path.Combine(app.ServerData, "data.json"));
 			Assert.Contains("\"current\": \"-1\",\n      \"nick\": \"Hero\"", data.Replace("\r", ""));
 		}

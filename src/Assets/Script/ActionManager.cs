@@ -11,6 +11,7 @@ public class ActionManager : MonoBehaviour {
 	private bool _winking = false;
 	private bool _listening = false;
 	private bool _speaking = false;
+	private int _speakRound = 0;
 	private float _nextWinkTime = 0f;
 
 	void Update(){
@@ -69,16 +70,19 @@ public class ActionManager : MonoBehaviour {
 		Debug.Log("ActionManager -> MainAvatarStartSpeak");
 		if(!_speaking){
 			_speaking = true;
-			StartCoroutine(ISpeak());
+			StartCoroutine(ISpeak(++_speakRound));
 		}
 	}
 
-	IEnumerator ISpeak(){
-		while(_speaking && Common.avatar.avatar != null){
+	// round: 停了又开始说话时, 上一轮的协程醒来后自行结束
+	IEnumerator ISpeak(int round){
+		while(_speaking && round == _speakRound && Common.avatar.avatar != null){
 			Common.avatar.avatar.Speak();
 			yield return new WaitForSeconds(0.2f);
 		}
-		_speaking = false;
+		if(round == _speakRound){
+			_speaking = false;
+		}
 	}
 
 	public void MainAvatarStopSpeak(){

@@ -8,8 +8,8 @@ public class AvatarBGAdjust : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		//른첼覩쌓3j교
-		float devicePlaneHeight = camera.pixelWidth / camera.pixelHeight * 1.6f * 1.5f;
-		float devicePlaneWidth = devicePlaneHeight * (camera.pixelHeight / camera.pixelWidth);
+		float devicePlaneHeight = (float)camera.pixelWidth / camera.pixelHeight * 1.6f * 1.5f;
+		float devicePlaneWidth = devicePlaneHeight * ((float)camera.pixelHeight / camera.pixelWidth);
 		
 		Vector3 tmpLocalScale = plane.transform.localScale;
 		

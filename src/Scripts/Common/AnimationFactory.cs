@@ -335,7 +335,7 @@ public class AnimationFactory : MonoBehaviour
 	
 	public static long UnixTimeStempNow()
 	{
-		return (DateTime.Now.Ticks - DateTime.Parse("1970-01-01 00:00:00").Ticks) / 10000000;
+		return (DateTime.UtcNow.Ticks - DateTime.Parse("1970-01-01 00:00:00").Ticks) / 10000000;
 	}
 	
 	public void pause()

@@ -179,6 +179,15 @@ public class CharacterView : EventView,IAlertView
             dispatcher.Dispatch(DELETE, CreateOrDeleteItem.skinInfoVO);
             CreateOrDeleteItem.setVO(CreateOrDeleteItem.skinInfoVO);
             CreateOrDeleteItem.ShowTexture(defaultTexture);
+            // 删掉的是选中的角色: 选回默认角色
+            if (CurElement == CreateOrDeleteItem.gameObject) {
+                foreach (GameObject go in elementList) {
+                    SkinInfoVO info = go.GetComponent<CharacterElement>().skinInfoVO;
+                    if (info != null && info.current == "1") {
+                        setCurElement(go);
+                    }
+                }
+            }
         } else if (alertOption == "change") {
             dispatcher.Dispatch(CURRENT);
         }
@@ -205,13 +214,14 @@ public class CharacterView : EventView,IAlertView
     private void ShowNextAvatar()
     {
         elementList[index].GetComponent<CharacterElement>().skinInfoVO = skinInfoVOList[index];
-        if (skinInfoVOList[index] != null && skinInfoVOList[index].current == "-1")
+        // 空位和删掉的角色都跳过, 直到列表末尾
+        if (skinInfoVOList[index] == null || skinInfoVOList[index].current == "-1")
         {
             index ++;
-            if (index < skinCount) {
+            if (index < skinInfoVOList.Count) {
                 ShowNextAvatar();
             }
-            if (index == skinCount) {
+            if (index == skinInfoVOList.Count) {
                 
                 Common.plugin.StopLoading();
             }
@@ -235,11 +245,11 @@ public class CharacterView : EventView,IAlertView
         elementList[index].GetComponent<CharacterElement>().ShowTexture(tex);
         
         index ++;
-        if (index < skinCount)
+        if (index < skinInfoVOList.Count)
         {
             ShowNextAvatar();
         }
-        if (index == skinCount)
+        if (index == skinInfoVOList.Count)
         {
             Common.plugin.StopLoading();
         }

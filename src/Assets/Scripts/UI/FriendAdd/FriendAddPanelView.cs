@@ -167,6 +167,8 @@ public class FriendAddPanelView : View
 
 		if(flag)
 		{
+			//等服务器返回新列表再排列
+			phoneUpdate = false;
 			getPhoneList();
 		}
 		

@@ -21,6 +21,7 @@ public class AvatarChoiceView : EventView {
 
     public void Init(){
         UIEventListener.Get(backBtn).onClick += this.OnBackBtn;
+        UIEventListener.Get(addFriendBtn).onClick += this.OnAddFriendBtn;
 
         this.elementItemGOList = new ArrayList();
         dispatcher.Dispatch(AvatarChoiceView.INIT);

@@ -296,6 +296,10 @@ public class FriendModel : IFriendModel
             Debug.Log ("saveFriendSkin");
             saveFriendSkin(fvo, vo);
         }
+        else if(fvo.qq != string.Empty) // QQ朋友
+        {
+            addQQFriendSkin(fvo, vo);
+        }
         else
         {
             Debug.Log ("addPhoneFriendSkin");
@@ -546,7 +550,7 @@ public class FriendModel : IFriendModel
         _curFriendVO.qq = qq;
         _curFriendVO.name = name;
   
-        Common.call.Post("friend/judgePhoneFriend", data, OnJudgeQQFriendSucc);
+        Common.call.Post("friend/judgeQQFriend", data, OnJudgeQQFriendSucc);
     }
     void OnJudgeQQFriendSucc(string result)
     {
