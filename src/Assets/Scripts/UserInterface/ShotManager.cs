@@ -93,7 +93,7 @@ public class ShotManager : MonoBehaviour
 	{
 		Application.CaptureScreenshot (fileName);
 		yield return new WaitForEndOfFrame ();
-		string filePath = Application.temporaryCachePath + "/" + fileName;
+		string filePath = Application.persistentDataPath + "/" + fileName;
 		if (Application.platform == RuntimePlatform.OSXEditor) {
 			filePath = Application.dataPath.Replace ("/Assets", string.Empty) + "/" + fileName;
 		}
@@ -121,11 +121,11 @@ public class ShotManager : MonoBehaviour
 				}
 				byte[] byt = shotTex.EncodeToPNG ();
 				System.IO.File.WriteAllBytes (shotFilePath, byt);
+				while (!FileIsExists (shotFilePath)) {
+					yield return new WaitForSeconds (0.1f);
+				}
+				arView.ShotSucc (shotFilePath);
 			}
-			while (!FileIsExists (shotFilePath)) {
-				yield return new WaitForSeconds (0.1f);
-			}
-			arView.ShotSucc (shotFilePath);
 		}
 		Debug.Log ("WriteComplete");
 		Common.plugin.SavePhotoByPathWithRect (filePath, rect);

@@ -36,7 +36,9 @@ public class ARManager : MonoBehaviour {
 		while( !Common.shot.FileIsExists(filePath) ){
 			yield return new WaitForSeconds(0.1f);
 		}
-		view.ShotSucc(filePath);
+		if(view != null){
+			view.ShotSucc(filePath);
+		}
 		Rect rect = new Rect(0f, 0f, (float)tex.width, (float)tex.height);
 		Common.plugin.SavePhotoByPathWithRect(filePath, rect);
 

@@ -16,7 +16,7 @@ public class ARPanleMask : MonoBehaviour {
 		if(isTop){
 			posY = scale*dis;
 		}else{
-			posY = Screen.height*scale - scale*dis;
+			posY = Screen.height - scale*dis;
 		}
 		Vector3 _screenPos =  camera.WorldToScreenPoint(transform.position);
 		Vector2 _newScreenPos  = new Vector2( (float)(Screen.width/2), posY);
