@@ -98,12 +98,12 @@ public class ConfigManager : MonoBehaviour {
         actionQipaoList = new List<ActionQipaoConfigVO>();
         StreamReader sr = File.OpenText(configFolderPath + "action_qipao.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -122,12 +122,12 @@ public class ConfigManager : MonoBehaviour {
         actionARConfig = new Dictionary<string, ActionArConfigVO>();
         StreamReader sr = File.OpenText(configFolderPath + "action_ar.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -146,12 +146,12 @@ public class ConfigManager : MonoBehaviour {
         smallYanjingList = new List<string>();
         StreamReader sr = File.OpenText(configFolderPath + "action_small_yanjing.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -167,12 +167,12 @@ public class ConfigManager : MonoBehaviour {
         bigShentiList = new List<string>();
         StreamReader sr = File.OpenText(configFolderPath + "action_big_shenti.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -188,12 +188,12 @@ public class ConfigManager : MonoBehaviour {
         actionTypeDic = new Dictionary<string, ActionTypeVO>();
         StreamReader sr = File.OpenText(configFolderPath + "action_type.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -213,10 +213,10 @@ public class ConfigManager : MonoBehaviour {
 		Dictionary<string,ActionConfigVO> dictionary = new Dictionary<string, ActionConfigVO> ();
 		StreamReader sr = File.OpenText(configFolderPath + "action_" + type + ".csv");
 		string tempStr;
-		int num = 0 ;
+		int index = 0 ;
 		while ((tempStr = sr.ReadLine ()) != null) {
-			if(num == 0){
-				num++;
+			if(index == 0){
+				index++;
 			}else{
 				string[] str = tempStr.Split(","[0]);
 				ActionConfigVO vo = new ActionConfigVO ();
@@ -242,12 +242,12 @@ public class ConfigManager : MonoBehaviour {
         avatarPartDic = new Dictionary<string, AvatarPartVO>();
         StreamReader sr = File.OpenText(configFolderPath + "avatar_part.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -266,12 +266,12 @@ public class ConfigManager : MonoBehaviour {
         pinchConfigDic = new Dictionary<string, PinchConfigVO>();
         StreamReader sr = File.OpenText(configFolderPath + "pinch_camera.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -290,10 +290,10 @@ public class ConfigManager : MonoBehaviour {
 		AnimationInfoConfig = new Dictionary<string, AnimationInfoVO>();
 		StreamReader sr = File.OpenText(configFolderPath + "animationInfo.csv");
 		string tempStr;
-		int num = 0 ;
+		int index = 0 ;
 		while ((tempStr = sr.ReadLine ()) != null) {
-			if(num == 0){
-				num++;
+			if(index == 0){
+				index++;
 			}else{
                 string[] str = tempStr.Split(","[0]);
                 if (str.Length < 3)
@@ -329,12 +329,12 @@ public class ConfigManager : MonoBehaviour {
         animationBundleDic = new Dictionary<string, AnimationBundleVO>();
         StreamReader sr = File.OpenText(configFolderPath + "animation_bundle.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -353,12 +353,12 @@ public class ConfigManager : MonoBehaviour {
         animationTypeDic = new Dictionary<string, AnimationTypeVO>();
         StreamReader sr = File.OpenText(configFolderPath + "animation_type.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -389,10 +389,10 @@ public class ConfigManager : MonoBehaviour {
 		Dictionary<string, ExpressionConfigVO> dictionary = new Dictionary<string, ExpressionConfigVO> ();
 		StreamReader sr = File.OpenText(configFolderPath + "expression_" + name + ".csv");
 		string tempStr;
-		int num = 0 ;
+		int index = 0 ;
 		while ((tempStr = sr.ReadLine ()) != null) {
-			if(num == 0){
-				num++;
+			if(index == 0){
+				index++;
 			}else{
 				string[] str = tempStr.Split(","[0]);
 				ExpressionConfigVO vo = new ExpressionConfigVO ();
@@ -413,10 +413,10 @@ public class ConfigManager : MonoBehaviour {
 		PhotoInfoConfig = new Dictionary<string,PhotoInfoVO>();
 		StreamReader sr = File.OpenText(configFolderPath + "photoInfo.csv");
 		string tempStr;
-		int num = 0 ;
+		int index = 0 ;
 		while ((tempStr = sr.ReadLine ()) != null) {
-			if(num == 0){
-				num++;
+			if(index == 0){
+				index++;
 			}else{
 				string[] str = tempStr.Split(","[0]);
                 if (str.Length < 3)
@@ -470,12 +470,12 @@ public class ConfigManager : MonoBehaviour {
         photoTypeDic = new Dictionary<string, PhotoTypeVO>();
         StreamReader sr = File.OpenText(configFolderPath + "photo_type.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -493,10 +493,10 @@ public class ConfigManager : MonoBehaviour {
 		Dictionary<string, PhotoConfigVO> dictionary = new Dictionary<string, PhotoConfigVO> ();
 		StreamReader sr = File.OpenText(configFolderPath + "photo_" + name + ".csv");
 		string tempStr;
-		int num = 0 ;
+		int index = 0 ;
 		while ((tempStr = sr.ReadLine ()) != null) {
-			if(num == 0){
-				num++;
+			if(index == 0){
+				index++;
 			}else{
 				string[] str = tempStr.Split(","[0]);
 				PhotoConfigVO vo = new PhotoConfigVO ();
@@ -545,12 +545,12 @@ public class ConfigManager : MonoBehaviour {
         Dictionary<string, SkinOrnamentConfigVO> dictionary = new Dictionary<string, SkinOrnamentConfigVO>();
         StreamReader sr = File.OpenText(configFolderPath + "skin_" + name + ".csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -570,12 +570,12 @@ public class ConfigManager : MonoBehaviour {
     void ParseDefaultSkinInfoVO() {
         StreamReader sr = File.OpenText(configFolderPath + "skin_default.csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -593,12 +593,12 @@ public class ConfigManager : MonoBehaviour {
         Dictionary<string, SkinColorConfigVO> dictionary = new Dictionary<string, SkinColorConfigVO>();
         StreamReader sr = File.OpenText(configFolderPath + "skin_" + name + ".csv");
         string tempStr;
-        int num = 0;
+        int index = 0;
         while ((tempStr = sr.ReadLine()) != null)
         {
-            if (num == 0)
+            if (index == 0)
             {
-                num++;
+                index++;
             }
             else
             {
@@ -618,10 +618,10 @@ public class ConfigManager : MonoBehaviour {
 		Dictionary<string,SkinConfigVO> dictionary = new  Dictionary<string, SkinConfigVO>();
 		StreamReader sr = File.OpenText(configFolderPath + "skin_" + name + ".csv");
 		string tempStr;
-		int num = 0;
+		int index = 0;
 		while ((tempStr = sr.ReadLine ()) != null) {
-			if(num == 0){
-				num ++;
+			if(index == 0){
+				index ++;
 			}else{
 				string[] str = tempStr.Split(","[0]);
 				SkinConfigVO vo = new SkinConfigVO ();
@@ -657,12 +657,12 @@ public class ConfigManager : MonoBehaviour {
 	void ParseDefaultCardInfoVO() {
 		StreamReader sr = File.OpenText(configFolderPath + "card_default.csv");
 		string tempStr;
-		int num = 0;
+		int index = 0;
 		while ((tempStr = sr.ReadLine()) != null)
 		{
-			if (num == 0)
+			if (index == 0)
 			{
-				num++;
+				index++;
 			}
 			else
 			{
@@ -678,10 +678,10 @@ public class ConfigManager : MonoBehaviour {
 		Dictionary<string,CardConfigVO> dictionary = new  Dictionary<string, CardConfigVO>();
 		StreamReader sr = File.OpenText(configFolderPath + "card_" + name + ".csv");
 		string tempStr;
-		int num = 0;
+		int index = 0;
 		while ((tempStr = sr.ReadLine ()) != null) {
-			if(num == 0){
-				num ++;
+			if(index == 0){
+				index ++;
 			}else{
 				string[] str = tempStr.Split(","[0]);
 				CardConfigVO vo = new CardConfigVO ();
