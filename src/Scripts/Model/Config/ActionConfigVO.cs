@@ -1,8 +1,8 @@
 public class ActionConfigVO {
     public string name;
-    public string bundle; // 动作ajan数组（接Bundle内部后缀bundle文件名）
+    public string bundle; // 动作AssetBundle数组（接Bundle内部后缀bundle文件名）
     public string type; // 类型：Action
-    public string url; // 动作路径 ActionPath\ActionName （ajan文件资源内有内部路经）
+    public string url; // 动作路径 ActionPath\ActionName （AssetBundle文件资源内有内部路经）
     public string speed; //动作播放速递
     public string sex; //动作性别
 

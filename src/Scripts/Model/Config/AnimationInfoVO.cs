@@ -3,7 +3,7 @@ using UnityEngine;
 public class AnimationInfoVO {
     public string id;
     public string type; 
-    public string path; // 动作路径 ActionPath\ActionName （ajan文件资源内有内部路经）
+    public string path; // 动作路径 ActionPath\ActionName （AssetBundle文件资源内有内部路经）
     public string item; // itemName(预制体内部的gameObjectName)
     public string position; // （只有单人动作有效果）动作的位置
     public string scale; //只有单人动作有效果）动作的尺寸

@@ -3,8 +3,8 @@ using UnityEngine;
 public class CardConfigVO {
     public string type;
     public string name;
-    public string bundle; // 。ajan数据名称
-    public string img;  // ajan资源（展示图)
+    public string bundle; // 。AssetBundle数据名称
+    public string img;  // AssetBundle资源（展示图)
     public string code; //二维码内容 格式：$$path@name
     
     public void Parse(string[] str) {

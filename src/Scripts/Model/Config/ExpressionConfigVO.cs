@@ -1,7 +1,7 @@
 using UnityEngine;
 public class ExpressionConfigVO {
     public string name;
-    public string bundle; // 文字样式ajan数组(接Bundle内部后缀bundle文件名)
+    public string bundle; // 文字样式AssetBundle数组(接Bundle内部后缀bundle文件名)
     public string url; //文字样式存放目录：ActionPath\ActionName 
     public string type; //暂时没用
     public string part; //暂时没用
