@@ -4,9 +4,9 @@ public class ErrorMsg
 {
 	static string str = string.Empty;
 
-	#region UserController Eroor
+	#region UserController Error
 	/*
-	 * UserController Eroor
+	 * UserController Error
 	*/
 	public static string GetUserError(int msg)
 	{
@@ -38,9 +38,9 @@ public class ErrorMsg
 	}
 	#endregion
 	
-	#region SkinController Eroor
+	#region SkinController Error
 	/*
-	 * SkinController Eroor
+	 * SkinController Error
 	*/
 	public static string GetSkinError(int msg)
 	{
@@ -81,9 +81,9 @@ public class ErrorMsg
 	}
 	#endregion
 	
-	#region CardController Eroor
+	#region CardController Error
 	/*
-	 * CardController Eroor
+	 * CardController Error
 	*/
 	public static string GetCardError(int msg)
 	{
@@ -109,9 +109,9 @@ public class ErrorMsg
 	}
 	#endregion
 	
-	#region FriendController Eroor
+	#region FriendController Error
 	/*
-	 * FriendController Eroor
+	 * FriendController Error
 	*/
 	public static string GetFriendError(int msg)
 	{
