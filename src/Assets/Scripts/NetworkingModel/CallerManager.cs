@@ -6,14 +6,14 @@ public class CallerManager : MonoBehaviour
 	public delegate void StringBack(string result);
 	public delegate void WWWBack(WWW www);
 
-	static private Dictionary<GameObject, StringBack> stringrDic = new Dictionary<GameObject, StringBack>();
+	static private Dictionary<GameObject, StringBack> stringDic = new Dictionary<GameObject, StringBack>();
 	static private Dictionary<GameObject, WWWBack> wwwDic = new Dictionary<GameObject, WWWBack>();
 
 	public Caller Download(string url, WWWBack succ)
 	{
 		GameObject go = new GameObject();
 		go.name = "Caller:" + url;
-		Caller caller = go.AddComponent<Caller>() as Caller;
+		Caller caller = go.AddComponent<Caller>();
 		
 		wwwDic.Add(go, succ);		
 		caller.download(url, this);
@@ -36,8 +36,8 @@ public class CallerManager : MonoBehaviour
 		GameObject go = new GameObject();
 		go.name = "Caller:" + api + getString;
 		Debug.Log("Caller:" + api);
-		Caller caller = go.AddComponent<Caller>() as Caller;
-		stringrDic.Add(go, succ);
+		Caller caller = go.AddComponent<Caller>();
+		stringDic.Add(go, succ);
 		caller.post(url, form, this);
 	}
 	
@@ -59,8 +59,8 @@ public class CallerManager : MonoBehaviour
 		go.name = "Caller:" + api + getString;
 		Debug.Log(go.name);
 
-		Caller caller = go.AddComponent<Caller>() as Caller;
-		stringrDic.Add(go, succ);
+		Caller caller = go.AddComponent<Caller>();
+		stringDic.Add(go, succ);
 		caller.post(url, form, this);
 	}
 	
@@ -87,8 +87,8 @@ public class CallerManager : MonoBehaviour
 		GameObject go = new GameObject();
 		go.name = "Caller:" + api + getString;
 		Debug.Log("Caller:" + api);
-		Caller caller = go.AddComponent<Caller>() as Caller;
-		stringrDic.Add(go, succ);
+		Caller caller = go.AddComponent<Caller>();
+		stringDic.Add(go, succ);
 		caller.post(url, form, this);
 	}
 	
@@ -103,9 +103,9 @@ public class CallerManager : MonoBehaviour
 	
 	public void PostCallerComplete(GameObject go, string result)
 	{
-		stringrDic[go](result);
+		stringDic[go](result);
 		
-		stringrDic.Remove(go);
+		stringDic.Remove(go);
 		
 		Destroy(go);
 	}
