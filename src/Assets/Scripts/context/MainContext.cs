@@ -14,7 +14,7 @@ public class MainContext : MVCSContext
 	protected override void mapBindings()
 	{
 		commandBinder.Bind(ContextEvent.START).To<NetworkInitCommand>();
-		commandBinder.Bind("APP_INIT").To<AppInitCommand>();
+		commandBinder.Bind(AppEvent.APP_INIT).To<AppInitCommand>();
 		commandBinder.Bind(UIEvent.SHOW_LOGIN_PANEL).To<ShowLoginPanelCommand>();
 		commandBinder.Bind(UIEvent.SHOW_VERSION_PANEL).To<ShowVersionPanelCommand>();
 		commandBinder.Bind(UIEvent.SHOW_MAIN_PANEL).To<ShowMainPanelCommand>();
