@@ -38,7 +38,7 @@ public class CountModel : ICountModel
 	/// </summary>
 	public void SetCountView(string view)
 	{
-		Debug.Log ("CardModel -> SetCountView");
+		Debug.Log ("CountModel -> SetCountView");
 		Dictionary<string,string> data = new Dictionary<string, string>();
 		data.Add ("userid", userModel.userId);
 		data.Add ("view", view);

@@ -137,7 +137,7 @@ public class UserModel:IUserModel
 	/// <param name="email">Email.</param>
 	/// <param name="password">Password.</param>
 	public void EmailLogin(string email,string password){
-		Debug.Log("UserModel -> PhoneLogin");
+		Debug.Log("UserModel -> EmailLogin");
 		Dictionary<string,string> post = new Dictionary<string, string>();
 		post.Add("email",email);
 		post.Add("password",password);
