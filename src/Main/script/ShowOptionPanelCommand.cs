@@ -7,7 +7,7 @@ public class ShowOptionPanelCommand : EventCommand
 {
 	public override void Execute()
 	{
-		GameObject panel = Common.ui.navigationPush("UI/Setup/SetMainPanel");
+		Common.ui.navigationPush("UI/Setup/SetMainPanel");
 		Common.avatar.hideShowAvatar();
 		Common.plugin.StopTom();
 		Common.action.giveMainAvatarLive(false);
