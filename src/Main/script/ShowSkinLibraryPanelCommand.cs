@@ -8,7 +8,7 @@ public class ShowSkinLibraryPanelCommand : EventCommand
 {
 	public override void Execute()
 	{
-		GameObject panel = Common.ui.navigationPush("UI/SkinLibrary/SkinLibraryPanel");
+		Common.ui.navigationPush("UI/SkinLibrary/SkinLibraryPanel");
 		Common.avatar.hideShowAvatar();
 		Common.plugin.StopTom();
 		Common.action.giveMainAvatarLive(false);

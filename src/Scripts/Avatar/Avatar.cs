@@ -128,8 +128,6 @@ public class Avatar : MonoBehaviour {
 		
 		SkinConfigVO preVO = Common.config.SkinConfig["zui"][curSkinInfoVO.zui];
 		
-		string str = "center";
-		
 		Texture2D zuiTex = Common.asset.Load<Texture2D>(preVO.bundle, "zui_" + preVO.pic, "pic", true) as Texture2D;
 		modelTypeDic["zui"].GetComponentInChildren<Renderer>().material.mainTexture = zuiTex;
 		

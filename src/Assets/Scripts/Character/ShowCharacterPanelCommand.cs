@@ -6,7 +6,7 @@ public class ShowCharacterPanelCommand : EventCommand {
 	
 	public override void Execute ()
 	{
-        GameObject panel = Common.ui.navigationPush(UIManager.SKIN_CHARACTER_PANEL);
+        Common.ui.navigationPush(UIManager.SKIN_CHARACTER_PANEL);
         Common.avatar.hideShowAvatar();
         Common.plugin.StopTom();
         
