@@ -9,7 +9,7 @@ public class ShowFriendPanelCommand : EventCommand
 
     public override void Execute()
     {
-		GameObject view = Common.ui.navigationPush("UI/Friend/FriendListPanel");
+		Common.ui.navigationPush("UI/Friend/FriendListPanel");
         Common.avatar.hideShowAvatar();
         Common.plugin.StopTom();
         Common.action.giveMainAvatarLive(false);
