@@ -402,9 +402,6 @@ public class MoePhotoPhotoView : EventView, IAvatarChoiceDelegate
         this.dispatcher.Dispatch(AVATAR_CHANGE);
     }
 
-    private static Dictionary<string, int> gc;
-    private static Dictionary<string, int> gd;
-
     public void setAvatarBtnContent(GameObject go, string name, string skinID, Texture texture = null)
     {
         UILabel label = go.transform.Find("Label").GetComponent<UILabel>();
