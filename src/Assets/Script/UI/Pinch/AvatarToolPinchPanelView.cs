@@ -353,6 +353,5 @@ public class AvatarToolPinchPanelView : MonoBehaviour {
 
 	private bool _elementPanelIsVisible = true;
 	private void setElementPanelVisible (bool visible) {
-		TweenPosition ui;
 	}
 }
