@@ -22,16 +22,18 @@ public class ToolTests
 	{
 		using (App app = WithConfig())
 		{
-			string output = app.Run("AvatarToolMain", "frames 10", "click PinchPanel/tab_nv", "click PinchPanel/tabList_1", "frames 2",
+			string output = app.Run("AvatarToolMain", "frames 10", "click PinchPanel/tabList_1", "frames 2",
 				"click PinchPanel/elementDetailTable/ElementDetailItem#2", "click PinchPanel/tabList_4", "frames 2", "click PinchPanel/elementDetailTable/ElementColorItem#2",
 				"click PinchPanel/tabList_2", "frames 2", "click PinchPanel/elementDetailTable/ElementColorItem#2",
-				"click PinchPanel/tabList_11", "frames 2", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "drag 100 500 200 500", "frames 2", "screen");
+				"click PinchPanel/tabList_11", "frames 2", "click PinchPanel/elementDetailTable/ElementDetailItem#2", "drag 100 500 200 500", "frames 2", "screen",
+				"click PinchPanel/tab_nan", "frames 2", "screen");
 			Assert.Contains("toggle PinchPanel/tabList_11: on", output);
 			Assert.Contains("avatar AvatarToolMain/MainAvatar/AvatarGO: id= sex=nv toufa_nan=1001 toufa_nv=1002 tou=1001", output);
 			Assert.Contains("toufa_color=1002 shenti_color=1002", output);
 			Assert.Contains("  part toufa_nv: toufa_nv_1002\n    toufa_nv_1002: material 1002, texture toufa_nv_1002, colour RGBA(0.23529412, 0.23529412, 0.23529412, 1)\n  part", output);
 			Assert.Contains("  turned -66.66667\n", output);
 			Assert.Contains("  part glass: glass_1001\n", output);
+			Assert.Contains("avatar AvatarToolMain/MainAvatar/AvatarGO: id= sex=nan toufa_nan=1001 toufa_nv=1002", output.Substring(output.LastIndexOf("panel PinchPanel")));
 			Assert.DoesNotContain("ERROR", output);
 		}
 	}

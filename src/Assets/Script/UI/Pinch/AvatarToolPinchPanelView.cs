@@ -43,6 +43,10 @@ public class AvatarToolPinchPanelView : MonoBehaviour {
 		NGUITools.SetActive(newB2Mask2, false);
 	}
 
+	void Start () {
+		setCurSexTab(Common.avatar.mainSkinInfoVO.sex == "nan" ? tab_nan : tab_nv, false);
+	}
+
 	void onPhotoBtnClick (GameObject go) {
 		Common.plugin.FaceDetector();
 	}
